@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class FlareFade : MonoBehaviour {
+
+	LensFlare flare;
+	float ibrightness;
+	public float fadeSpeed = 2.0f;
+	public bool isDirectional;
+	// Use this for initialization
+	void Start () 
+	{
+		flare = this.gameObject.GetComponent<LensFlare>();
+		ibrightness = this.flare.brightness;
+	}
+	
+	private void FixedUpdate () //fade the flare
+	{
+		//Direction and position to check flare against
+		Vector3 posToCheck = Camera.main.transform.position;
+		// A directional flare is tested along its backward axis rather than toward its position.
+		Vector3 dirToCheck = -gameObject.transform.forward;
+		
+		if (! isDirectional)//check towards the flare itself.
+		{
+			dirToCheck = Vector3.Normalize(gameObject.transform.position - Camera.main.transform.position);
+		}
+		
+		float maxBrightness = 0.0f;//max brightness of the flare
+		
+		maxBrightness = ibrightness;
+		
+		// Any hit on a non-weapon layer along the infinite ray drops the target to zero.
+		if(Physics.Raycast(posToCheck, dirToCheck, float.PositiveInfinity, ~LayerUtil.WeaponsMask))//whatever object is in the way of the sun, and flare
+		{
+			maxBrightness = 0.0f;
+		}
+			
+		// In FixedUpdate deltaTime is the fixed step, so fadeSpeed 2 at 0.02 s gives 8 per step.
+		float brightNearest = fadeSpeed * 200.0f * Time.deltaTime;
+		
+		flare.brightness = Mathf.MoveTowards(flare.brightness, maxBrightness, brightNearest);
+
+	}
+}

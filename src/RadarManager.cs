@@ -1,0 +1,84 @@
+using UnityEngine;
+
+public class RadarManager : MonoBehaviour 
+{
+	public GameObject fighterBlip;
+	public GameObject targetedFighterBlip;
+
+	public GameObject capshipBlip;
+	public GameObject targetedCapshipBlip;
+
+	public Transform radarMapCenter;
+	public Transform radarBlipParent;
+	public float radarMapXScale = 0.33f;
+	public float radarMapYScale = 0.25f;
+
+	public void SpawnRadarBlip(GameObject ship, bool isTargeted = false)
+	{
+		if (!ship) 
+					return;
+		
+		// Ships without a ShipController get no blip.
+		ShipController ShipClass = (ShipController)ship.GetComponent ("ShipController");
+		if (!ShipClass) 
+					return;
+		
+		// Capital, SuperHeavy and Corvette share the capship blip; Fighter and Bomber share the
+		// fighter blip.
+		if (isTargeted) 
+		{
+			if (ShipClass.shipClass == ShipController.defineClass.Capital) 
+			{
+				ShipClass.radarBlip = (GameObject)Instantiate (targetedCapshipBlip);
+			} 
+			else if (ShipClass.shipClass == ShipController.defineClass.SuperHeavy) 
+			{
+				ShipClass.radarBlip = (GameObject)Instantiate (targetedCapshipBlip);
+			} 
+			else if (ShipClass.shipClass == ShipController.defineClass.Corvette) 
+			{
+				ShipClass.radarBlip = (GameObject)Instantiate (targetedCapshipBlip);
+			} 
+			else if (ShipClass.shipClass == ShipController.defineClass.Fighter) 
+			{
+				ShipClass.radarBlip = (GameObject)Instantiate (targetedFighterBlip);
+			} 
+			else if (ShipClass.shipClass == ShipController.defineClass.Bomber) 
+			{
+				ShipClass.radarBlip = (GameObject)Instantiate (targetedFighterBlip);
+			}
+		} 
+		else {
+			if (ShipClass.shipClass == ShipController.defineClass.Capital) 
+			{
+				ShipClass.radarBlip = (GameObject)Instantiate (capshipBlip);
+			} 
+			else if (ShipClass.shipClass == ShipController.defineClass.SuperHeavy) 
+			{
+				ShipClass.radarBlip = (GameObject)Instantiate (capshipBlip);
+			} 
+			else if (ShipClass.shipClass == ShipController.defineClass.Corvette) 
+			{
+				ShipClass.radarBlip = (GameObject)Instantiate (capshipBlip);
+			} 
+			else if (ShipClass.shipClass == ShipController.defineClass.Fighter) 
+			{
+				ShipClass.radarBlip = (GameObject)Instantiate (fighterBlip);
+			} 
+			else if (ShipClass.shipClass == ShipController.defineClass.Bomber) 
+			{
+				ShipClass.radarBlip = (GameObject)Instantiate (fighterBlip);
+			}
+		}
+		
+		// A class not matched above leaves radarBlip unset here, so these lines then act on
+		// whatever it already held.
+		ShipClass.radarBlip.transform.parent = radarBlipParent;
+		// The controller is added at runtime and given the same map settings the manager holds.
+		RadarBlipController Blip = (RadarBlipController)ShipClass.radarBlip.AddComponent("RadarBlipController");
+		Blip.radarMapCenter = radarMapCenter;
+		Blip.radarMapXScale = radarMapXScale;
+		Blip.radarMapYScale = radarMapYScale;
+		Blip.ship = ship;
+	}
+}
