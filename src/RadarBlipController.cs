@@ -73,7 +73,7 @@ public class RadarBlipController : MonoBehaviour {
 		float dotMul = ((Vector3.Dot(toObj, Camera.main.transform.forward) + 1)/2);
 
 		// Factions without a branch keep the previous colour.
-		if(ShipInfo.shipFaction == ShipController.defineFaction.Earth) {
+		if(ShipInfo.shipFaction == ShipController.defineFaction.Procyon) {
 			currentColor = Color.Lerp(PSNFar, PSNClose, dotMul);
 		} else if(ShipInfo.shipFaction == ShipController.defineFaction.Luyten) {
 			currentColor = Color.Lerp(LSCFar, LSCClose, dotMul);

@@ -212,7 +212,7 @@ public class ShipController : MonoBehaviour
 		shipID = Random.Range (-65000,65000);
 		MainCam = Camera.main;
 		directionRef = gameObject.transform.right;
-		// Only GBall weapons go into shipGuns, which is what FireGuns and CeaseFire control. Every
+		// Only Gun weapons go into shipGuns, which is what FireGuns and CeaseFire control. Every
 		// other weapon only gets the firing ship ID.
 		individualWeapons = gameObject.GetComponentsInChildren<WeaponController> ();
 		powerLevel = powerMax;
@@ -221,7 +221,7 @@ public class ShipController : MonoBehaviour
 		lingerTime = Random.Range (0.25f, 6f);
 		
 		foreach (WeaponController Weapon in individualWeapons) {			
-			if (Weapon.weaponType == WeaponController.defineWeapon.GBall) {
+			if (Weapon.weaponType == WeaponController.WeaponType.Gun) {
 				shipGuns.Add (Weapon);
 			} else {	
 				shipWeapons.Add (Weapon);

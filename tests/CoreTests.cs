@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class CoreTests
+{
+    [Fact]
+    public void J6_SpriteSheetSequencesPlayThroughTheLoop()
+    {
+        Engine.Reset();
+        var sprite = new GameObject("sprite");
+        sprite.AddComponent<MeshRenderer>();
+        var anim = sprite.AddComponent<AnimateTiledTexture>();
+        anim.Animations = new List<string> { "idle: 0-3", "hit: 2x 4-5", "no sequence here" };
+
+        string log = Play.Output(() => Engine.Step());
+        Assert.Contains("Could not parse animation: 'no sequence here'", log);
+        Assert.Equal(new[] { 0, 1, 2, 3 }, anim.ParsedAnimations["idle"]);
+        Assert.Equal(new[] { 4, 5, 4, 5 }, anim.ParsedAnimations["hit"]);
+        Assert.Equal(2, anim.ParsedAnimations.Count);
+
+        anim.PlayAnim("hit", AnimateTiledTexture.PlayMode.Play);
+        for (int i = 0; i < 6; i++) Engine.Step();
+        // 0.1 s at 10 fps: the second cell of "hit", frame 5, is column 1 and row 1 of the 4x4 sheet.
+        Assert.Equal(5, anim.CurrentFrame);
+        var mat = sprite.renderer.material;
+        Assert.Equal(new Vector2(0.25f, 0.5f), mat.GetTextureOffset("_MainTex"));
+        Assert.Equal(new Vector2(0.25f, 0.25f), mat.GetTextureScale("_MainTex"));
+        Assert.False(anim.isDone);
+
+        for (int i = 0; i < 30; i++) Engine.Step();
+        Assert.True(anim.isDone);
+        Assert.Equal(5, anim.CurrentFrame);
+    }
+
+    [Fact]
+    public void J6_ScriptControlledFramesComeFromSetCurrentFrame()
+    {
+        Engine.Reset();
+        var sprite = new GameObject("sprite");
+        sprite.AddComponent<MeshRenderer>();
+        var anim = sprite.AddComponent<AnimateTiledTexture>();
+        anim.startupOption = AnimateTiledTexture.PlayMode.ScriptControlled;
+        Engine.Step();
+        anim.SetCurrentFrame(6);
+        Engine.Step();
+        Assert.Equal(new Vector2(0.5f, 0.5f), sprite.renderer.material.GetTextureOffset("_MainTex"));
+    }
+
+    [Fact]
+    public void J32_CartesianToSphericalAndRotationMatrix()
+    {
+        float theta = 9, phi = 9;
+        Converter.CartesianToSpherical(new Vector3(1, 0, 0), ref theta, ref phi, 1e-6f);
+        Assert.Equal(Mathf.PI / 2, theta, 4);
+        Assert.Equal(0f, phi, 4);
+        Converter.CartesianToSpherical(new Vector3(0, 2, 0), ref theta, ref phi, 1e-6f);
+        Assert.Equal(0f, theta, 4);
+        Assert.Equal(Mathf.PI / 2, phi, 4);
+        // Shorter than the tolerance: both angles are zero.
+        Converter.CartesianToSpherical(new Vector3(1e-4f, 1e-4f, 0), ref theta, ref phi, 1e-3f);
+        Assert.Equal(0f, theta);
+        Assert.Equal(0f, phi);
+
+        var m = Converter.DirectionVectorsToRotationMatrix(new Vector3(0, 0, 2), new Vector3(3, 0, 0), new Vector3(0, 4, 0));
+        Assert.Equal(new Vector4(3, 0, 0, 0), m.GetColumn(0));
+        Assert.Equal(new Vector4(0, 4, 0, 0), m.GetColumn(1));
+        Assert.Equal(new Vector4(0, 0, 2, 0), m.GetColumn(2));
+        Assert.Equal(new Vector4(0, 0, 0, 1), m.GetColumn(3));
+    }
+}

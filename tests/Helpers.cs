@@ -1,0 +1,29 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>Starts a level from the start's list and plays commands into it, as a player would.</summary>
+static class Play
+{
+    public static void Level(string name)
+    {
+        Engine.Reset();
+        Levels.Register();
+        Program.Load(name);
+    }
+
+    public static void Do(string commands)
+    {
+        foreach (var c in commands.Split(';')) Program.Run(c.Trim());
+    }
+
+    /// <summary>What the game printed while the action ran.</summary>
+    public static string Output(Action action)
+    {
+        var old = Console.Out;
+        var text = new StringWriter();
+        Console.SetOut(text);
+        try { action(); } finally { Console.SetOut(old); }
+        return text.ToString();
+    }
+}
