@@ -5,5 +5,6 @@ public static partial class Levels
 {
     public static void Register()
     {
+        Engine.AddLevel("CockpitTest", CockpitTest);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>Starts a level from the start's list and plays commands into it, as a player would.</summary>
@@ -8,6 +9,8 @@ static class Play
     public static void Level(string name)
     {
         Engine.Reset();
+        // MusicManager keeps its sources for the life of the process; a test starts a new game.
+        ((System.Collections.IList)typeof(MusicManager).GetField("sources", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         Levels.Register();
         Program.Load(name);
     }

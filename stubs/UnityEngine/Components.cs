@@ -92,7 +92,7 @@ namespace UnityEngine
     public class AnimationState
     {
         public string name;
-        public float length = 1f;
+        internal float length = 1f;
         public float speed = 1f;
         public float normalizedTime;
         public bool enabled;
