@@ -22,7 +22,7 @@ namespace UnityEngine
     {
         static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static Dictionary<string, float> axes = new Dictionary<string, float>();
-        public static Vector3 mousePosition;
+        public static Vector3 mousePosition = new Vector3(640, 400, 0);
 
         /// <summary>Host API: the player holds a key (mouse buttons are Mouse0..).</summary>
         public static void Press(KeyCode k) { if (held.Add(k)) down.Add(k); }
@@ -39,7 +39,8 @@ namespace UnityEngine
         public static string[] GetJoystickNames() { return new string[0]; }
 
         internal static void EndFrame() { down.Clear(); up.Clear(); }
-        internal static void Reset() { held.Clear(); EndFrame(); axes.Clear(); mousePosition = Vector3.zero; }
+        // The mouse starts at the screen's centre.
+        internal static void Reset() { held.Clear(); EndFrame(); axes.Clear(); mousePosition = new Vector3(640, 400, 0); }
     }
 
     public struct Resolution
