@@ -241,9 +241,11 @@ public static partial class Levels
         s.gameObject.AddComponent<AudioSource>().clip = Sound("Ship Engine");
         Shown("Billboard", s.gameObject);
         s.gunTypeList = new List<string> { "LTAC", "RPC" };
-        Weapon(s, "LTAC Left", -2, 3, WeaponController.WeaponType.Gun, 0).gunType = Gun.LTAC;
-        Weapon(s, "LTAC Right", 2, 3, WeaponController.WeaponType.Gun, 1).gunType = Gun.LTAC;
-        Weapon(s, "RPC", 0, 4, WeaponController.WeaponType.Gun, 2).gunType = Gun.RPC;
+        Weapon(s, "LTAC Left", -3, 3, WeaponController.WeaponType.Gun, 0).gunType = Gun.LTAC;
+        Weapon(s, "LTAC Right", 3, 3, WeaponController.WeaponType.Gun, 1).gunType = Gun.LTAC;
+        var rpc = Weapon(s, "RPC", 0, 4, WeaponController.WeaponType.Gun, 2);
+        rpc.gunType = Gun.RPC;
+        rpc.transform.localPosition = new Vector3(0, -3, 4);
         Weapon(s, "Phoenix", -3, 0, WeaponController.WeaponType.Missile, 0).missileType = WeaponController.MissileType.Phoenix;
         Weapon(s, "Cyclops", 3, 0, WeaponController.WeaponType.Missile, 1).missileType = WeaponController.MissileType.Cyclops;
         Weapon(s, "Asthertas", 0, 2, WeaponController.WeaponType.Beam, 2).gunType = Gun.AsthertasRifle;

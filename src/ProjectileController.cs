@@ -92,6 +92,8 @@ public class ProjectileController : MonoBehaviour
 			FlashAnimation = (AnimateTiledTexture)BeamFlash.GetComponent("AnimateTiledTexture");
 			
 			Beam.transform.localScale = new Vector3(1, 1, range);
+			beamLife = BeamDuration;
+			BeamEngaged = true;
 		}
 	}
 	
@@ -264,7 +266,7 @@ public class ProjectileController : MonoBehaviour
 				beamLife -= Time.fixedDeltaTime;
 				RaycastHit hit;
 				// Beam length is cut to the first hit, ignoring layers 12 and 13.
-				if (Physics.Linecast (gameObject.transform.position, gameObject.transform.forward * range, out hit, ignoreMask))
+				if (Physics.Linecast (gameObject.transform.position, gameObject.transform.position + gameObject.transform.forward * range, out hit, ignoreMask))
 				{
 					beamLength = hit.distance;
 				}

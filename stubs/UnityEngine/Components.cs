@@ -113,11 +113,12 @@ namespace UnityEngine
         }
         public Animation animation { get { return this; } }
 
-        // Stops the other clips; a clip already playing goes on from where it is.
+        // Stops the other clips; a clip already playing goes on from where it is, one at its end starts over.
         public bool Play(string clip)
         {
             var s = this[clip];
             foreach (var other in states.Values) if (other != s) other.enabled = false;
+            if (!s.enabled && s.normalizedTime >= 1f) s.normalizedTime = 0f;
             s.enabled = true;
             return true;
         }
@@ -128,7 +129,7 @@ namespace UnityEngine
             foreach (var s in states.Values.Where(s => s.enabled))
             {
                 s.normalizedTime += dt * s.speed / s.length;
-                if (s.normalizedTime >= 1f || s.normalizedTime < 0f) { s.enabled = false; s.normalizedTime = 0f; }
+                if (s.normalizedTime >= 1f) { s.enabled = false; s.normalizedTime = 1f; }
             }
         }
         internal override void Cloned() { states = states.ToDictionary(p => p.Key, p => p.Value.Copy()); }

@@ -438,9 +438,9 @@ namespace UnityEngine
             Time.time = frameTime;
             Time.deltaTime = dt;
             StartPending();
-            Call("Update");
             foreach (var g in scene.Where(g => !g.destroyed && g.activeInHierarchy).ToList())
                 foreach (var c in g.components.ToList()) if (!c.destroyed) c.Tick(dt);
+            Call("Update");
             Call("LateUpdate");
             GUI.BeginPass();
             Call("OnGUI");
@@ -553,7 +553,7 @@ namespace UnityEngine
                 bool engine = t.Namespace == "UnityEngine";
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || (!engine && !f.IsPublic)) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || (!engine && !f.IsPublic)) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
             }

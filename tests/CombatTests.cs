@@ -1,0 +1,80 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class CombatTests
+{
+    static Transform Container { get { return GameObject.Find("Transform Container").transform; } }
+    static CockpitController Cockpit { get { return GameObject.FindGameObjectWithTag("Cockpit").GetComponent<CockpitController>(); } }
+    static MissionManager Mission { get { return GameObject.Find("Mission Manager").GetComponent<MissionManager>(); } }
+    static string Text(string name) { return GameObject.Find(name).GetComponent<TextMesh>().text; }
+    static int Count(string name) { return Engine.scene.Count(g => !g.destroyed && g.name == name); }
+
+    static void Launched()
+    {
+        Play.Level("CockpitTest");
+        Play.Do("400");
+    }
+
+    /// <summary>A ship far from the others, flying no AI.</summary>
+    static ShipController Target(Vector3 at)
+    {
+        Mission.SpawnShip(MissionManager.ShipType.RandomAlien, at, Quaternion.identity, "", true);
+        Play.Do("2");
+        return Container.GetChild(Container.GetChildCount() - 1).GetComponent<ShipController>();
+    }
+
+    /// <summary>A bolt from a ship with id shooter, flying from 30 units off into the point.</summary>
+    static ProjectileController Shoot(Vector3 at, int shooter, Vector3 from)
+    {
+        var bolt = (GameObject)Object.Instantiate(Resources.Load("FX/Bolt_LTAC"), at + from * 30, Quaternion.LookRotation(-from));
+        var p = bolt.GetComponent<ProjectileController>();
+        p.firingShipID = shooter;
+        return p;
+    }
+
+    [Fact]
+    public void J14_GunsFireInRippleCapacitorsDrainAndModesCycle()
+    {
+        Launched();
+        Assert.Equal("RIPPLE", Text("Gun Mode"));
+        var capacitor = Cockpit.capacitors.animation["value"];
+        Play.Do("press Mouse0;2");
+        Assert.Equal(1, Count("Bolt_LTAC(Clone)") + Count("Bolt_RPC(Clone)"));
+        Play.Do("30");
+        Assert.True(Count("Bolt_LTAC(Clone)") > 1 && Count("Bolt_RPC(Clone)") >= 1);
+        Assert.True(Count("CockpitFlash(Clone)") > 0);
+        float drained = capacitor.normalizedTime;
+        Assert.True(drained < 0.9f);
+        Play.Do("release Mouse0;300");
+        Assert.True(capacitor.normalizedTime > drained);
+
+        GameplayOptionsMenu.showWeaponFlashes = false;
+        Play.Do("60;press Mouse0;20");
+        GameplayOptionsMenu.showWeaponFlashes = true;
+        Assert.Equal(0, Count("CockpitFlash(Clone)"));
+        Play.Do("release Mouse0");
+
+        string modes = "";
+        for (int i = 0; i < 4; i++) { Play.Do("press Q;1;release Q;1"); modes += Text("Gun Mode") + ","; }
+        Assert.Equal("LTAC,RPC,ALL GUNS,RIPPLE,", modes);
+        Play.Do("press E;1;release E;1");
+        Assert.Equal("Cyclops", Text("Missile Type"));
+    }
+
+    [Fact]
+    public void J14_MissilesAndTheBeamFireAtTheTarget()
+    {
+        Launched();
+        Play.Do("press Mouse1;5;release Mouse1;1");
+        Assert.Equal(0, Count("Missile_Phoenix(Clone)"));
+        Play.Do("press R;1;release R;1;press Mouse1;5;release Mouse1;1");
+        var missile = GameObject.Find("Missile_Phoenix(Clone)").GetComponent<ProjectileController>();
+        Assert.Same(Cockpit.GetComponentInChildren<TargetManager>().currentTarget, missile.targetToSeek);
+        // Releasing after the launch moved on to Cyclops; one more is the beam's slot.
+        Assert.Equal("Cyclops", Text("Missile Type"));
+        Play.Do("press E;1;release E;1;press Mouse1;5;release Mouse1;1");
+        var beam = GameObject.Find("Beam_Asthertas(Clone)");
+        Assert.Same(Cockpit.movementRoot, beam.transform.parent);
+    }
+}
