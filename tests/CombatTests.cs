@@ -77,4 +77,80 @@ public class CombatTests
         var beam = GameObject.Find("Beam_Asthertas(Clone)");
         Assert.Same(Cockpit.movementRoot, beam.transform.parent);
     }
+
+    [Fact]
+    public void J15_TargetingLocksReLocksAndFollows()
+    {
+        Launched();
+        var targets = Cockpit.GetComponentInChildren<TargetManager>();
+        Assert.Equal("N/A", Text("Target Name"));
+        Play.Do("press R;1;release R;1");
+        var nearest = Container.Cast<Transform>().OrderBy(t => (t.position - Camera.main.transform.position).sqrMagnitude).First();
+        Assert.Same(nearest, targets.currentTarget);
+        Assert.Equal("Stralhta", Text("Target Name"));
+        Assert.Equal("Fighter", Text("Target Class"));
+        Assert.Equal(Vector3.Distance(nearest.position, Camera.main.transform.position), float.Parse(Text("Target Distance")), 1);
+        Assert.Same(targets.targetTextures[0], targets.targetDisplay.renderer.material.mainTexture);
+        Assert.Equal("Targeted Fighter Blip(Clone)", nearest.GetComponent<ShipController>().radarBlip.name);
+        var bracket = GameObject.Find("Bracket").transform;
+        Assert.Equal(0f, bracket.localPosition.z);
+
+        // T: the one nearest the crosshair, here a ship set dead ahead.
+        var ahead = Target(Camera.main.transform.position + Camera.main.transform.forward * 1900);
+        Play.Do("press T;1;release T;1");
+        Assert.Same(ahead.transform, targets.currentTarget);
+
+        string log = Play.Output(() => { ahead.isDestroyed = true; Play.Do("2"); });
+        Assert.Contains("Target switched!", log);
+        Assert.Same(nearest, targets.currentTarget);
+
+        foreach (Transform t in Container) Object.Destroy(t.gameObject);
+        Play.Do("3");
+        Assert.Equal("N/A", Text("Target Name"));
+        Assert.Equal(-1f, bracket.localPosition.z);
+    }
+
+    [Fact]
+    public void J19_HitsTakeShieldThenArmourByAngleThenCoreUntilTheShipExplodes()
+    {
+        Launched();
+        var ship = Target(new Vector3(4000, 0, 0));
+        Shoot(ship.transform.position, 777, Vector3.forward);
+        Play.Do("10");
+        Assert.Equal(110f, ship.Shields.y);
+        Assert.Equal(1, Count("AlienShield_Small(Clone)"));
+        Assert.Equal(0, Count("Bolt_LTAC(Clone)"));
+
+        // The ship's own bolt only pushes it.
+        Shoot(ship.transform.position, ship.shipID, Vector3.forward);
+        Play.Do("10");
+        Assert.Equal(110f, ship.Shields.y);
+
+        for (int i = 0; i < 10; i++) { Shoot(ship.transform.position, 777, Vector3.forward); Play.Do("10"); }
+        Assert.Equal(10f, ship.Shields.y);
+        Assert.Equal(5f, ship.CoreDamage);
+
+        // The hit that empties the rear shield spills into the rear armour, then takes the front
+        // face below 2, and so the core.
+        Shoot(ship.transform.position, 777, Vector3.forward);
+        Play.Do("10");
+        Assert.Equal(0f, ship.Shields.y);
+        Assert.Equal(new Vector4(0, 0, 10, 10).ToString(), ship.Armor.ToString());
+        Assert.Equal(-5f, ship.CoreDamage);
+        Assert.True(ship.isDestroyed);
+        Assert.Equal(1, Count("Hit_Hull(Clone)"));
+        Assert.Equal(1, Count("Deathspin_Alien_01(Clone)"));
+
+        InheritMotion drift = null;
+        for (int i = 0; i < 400 && ship != null; i++)
+        {
+            Play.Do("1");
+            var boom = GameObject.Find("Explosion_Alien_02(Clone)");
+            if (boom) drift = boom.GetComponent<InheritMotion>();
+        }
+        Assert.True(ship == null);
+        Assert.Equal(2f, drift.falloffTime);
+        Play.Do("1");
+        Assert.Equal(5, GameObject.Find("Radar Blips").transform.GetChildCount());
+    }
 }

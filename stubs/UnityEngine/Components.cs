@@ -113,12 +113,11 @@ namespace UnityEngine
         }
         public Animation animation { get { return this; } }
 
-        // Stops the other clips; a clip already playing goes on from where it is, one at its end starts over.
+        // Stops the other clips; a clip already playing goes on from where it is.
         public bool Play(string clip)
         {
             var s = this[clip];
             foreach (var other in states.Values) if (other != s) other.enabled = false;
-            if (!s.enabled && s.normalizedTime >= 1f) s.normalizedTime = 0f;
             s.enabled = true;
             return true;
         }
@@ -129,7 +128,8 @@ namespace UnityEngine
             foreach (var s in states.Values.Where(s => s.enabled))
             {
                 s.normalizedTime += dt * s.speed / s.length;
-                if (s.normalizedTime >= 1f) { s.enabled = false; s.normalizedTime = 1f; }
+                // A clip played once stops at its end and goes back to its start.
+                if (s.normalizedTime >= 1f) { s.enabled = false; s.normalizedTime = 0f; }
             }
         }
         internal override void Cloned() { states = states.ToDictionary(p => p.Key, p => p.Value.Copy()); }
