@@ -316,7 +316,7 @@ public static partial class Levels
             Resources.Add("FX/Bolt_" + bolt, Projectile("Bolt_" + bolt, ProjectileController.ProjectileType.Bolt, 500, 1000, 10, hit));
         foreach (var missile in new[] { "Cyclops", "Phoenix", "Wyvern", "Moljnir" })
         {
-            var m = Projectile("Missile_" + missile, ProjectileController.ProjectileType.Missile, 150, 2000, 40, Explosion("Missile Explosion"));
+            var m = Projectile("Missile_" + missile, ProjectileController.ProjectileType.Missile, 150, 2000, 40, Engine.Prefab(Explosion("Missile Explosion")));
             m.GetComponent<ProjectileController>().missileTrail = Engine.Prefab(Particles("Missile Trail"));
             Particles("EngineFlare", m);
             Resources.Add("Missile/Missile_" + missile, m);

@@ -153,4 +153,126 @@ public class CombatTests
         Play.Do("1");
         Assert.Equal(5, GameObject.Find("Radar Blips").transform.GetChildCount());
     }
+
+    static GameObject Spawn(string resource, Vector3 at, Quaternion rotation)
+    {
+        return (GameObject)Object.Instantiate(Resources.Load(resource), at, rotation);
+    }
+
+    [Fact]
+    public void J20_BoltsFlyAndDieAtRangeAndAreSetOntoWhatTheyHit()
+    {
+        Launched();
+        var bolt = Spawn("FX/Bolt_LTAC", new Vector3(0, 500, 0), Quaternion.LookRotation(Vector3.right));
+        Play.Do("6");
+        Assert.Equal(50f, bolt.transform.position.x, 0);
+        Play.Do("120");
+        Assert.True(bolt == null);
+
+        var dummy = GameObject.Find("Target Dummy").transform;
+        var shot = Spawn("FX/Bolt_LTAC", dummy.position + Vector3.up * 34, Quaternion.LookRotation(-Vector3.up));
+        bool setOnto = false;
+        for (int i = 0; i < 6; i++)
+        {
+            Play.Do("1");
+            setOnto |= Mathf.Abs(Vector3.Distance(shot.transform.position, dummy.position) - 3) < 0.01f;
+        }
+        Assert.True(setOnto);
+    }
+
+    [Fact]
+    public void J20_MissilesIgniteHomeAndExplode()
+    {
+        Launched();
+        var target = Target(Camera.main.transform.position + Camera.main.transform.forward * 400 + Camera.main.transform.right * 150);
+        var missile = Spawn("Missile/Missile_Phoenix", Camera.main.transform.position + Camera.main.transform.forward * 10, Camera.main.transform.rotation);
+        missile.GetComponent<ProjectileController>().targetToSeek = target.transform;
+        target.throttle = 1;
+        Play.Do("30");
+        Assert.Equal(0, Count("Missile Trail(Clone)"));
+        Play.Do("30");
+        Assert.Equal(1, Count("Missile Trail(Clone)"));
+        float angle = Vector3.Angle(missile.transform.forward, target.transform.position - missile.transform.position);
+        Play.Do("180");
+        Assert.True(Vector3.Angle(missile.transform.forward, target.transform.position - missile.transform.position) < angle);
+        for (int i = 0; i < 900 && missile != null; i++) Play.Do("1");
+        Assert.True(missile == null);
+        Assert.True(target.Shields.y < 120);
+        Assert.Equal(1, Count("Missile Explosion(Clone)"));
+    }
+
+    [Fact]
+    public void J20_TheBeamReachesToTheFirstHitThenDissipates()
+    {
+        Launched();
+        var body = Cockpit.movementRoot;
+        var dummy = GameObject.Find("Target Dummy").transform;
+        dummy.position = body.position + body.forward * 20;
+        Play.Do("press R;1;release R;1;press E;1;release E;1;press E;1;release E;1;press Mouse1;2;release Mouse1;2");
+        var beam = GameObject.Find("Beam_Asthertas(Clone)");
+        float reach = beam.transform.FindChild("Beam").localScale.z;
+        Assert.True(reach > 10 && reach < 20);
+        Play.Do("70");
+        Assert.Null(beam.transform.parent);
+        Assert.Equal(4, beam.transform.FindChild("Beam").GetComponent<AnimateTiledTexture>().CurrentFrame);
+    }
+
+    [Fact]
+    public void J20_GunsKeepTheirCooldownAndShipsTheirPower()
+    {
+        Launched();
+        var ship = Target(new Vector3(4000, 0, 0));
+        var guns = ship.GetComponentsInChildren<WeaponController>();
+        guns[0].wantToFire = true;
+        Play.Do("30");
+        guns[0].wantToFire = false;
+        // Half a second at one shot per refireRate.
+        int shots = Engine.scene.Count(g => !g.destroyed && g.GetComponent<ProjectileController>() && g.GetComponent<ProjectileController>().firingShipID == ship.shipID);
+        Assert.Equal(Mathf.CeilToInt(0.5f / guns[0].refireRate), shots);
+
+        // Power for the first gun only: the later one stays off.
+        ship.powerLevel = guns[0].capacitorDrain + 0.1f;
+        ship.FireGuns(100, 0);
+        Assert.True(guns[0].wantToFire && !guns[1].wantToFire);
+        // Below a tenth of the maximum the capacitors lock firing for a moment.
+        Play.Do("1");
+        ship.powerLevel = ship.powerMax;
+        ship.FireGuns(100, 0);
+        Assert.True(!guns[0].wantToFire && !guns[1].wantToFire);
+    }
+
+    [Fact]
+    public void J21_EnemyBoltsDrainTheShieldThenTheArmourUntilDeath()
+    {
+        Launched();
+        var body = Cockpit.movementRoot;
+        ShootPlayer(777);
+        Assert.Equal(110f, Cockpit.frontShield, 0);
+        Assert.Equal(Cockpit.frontShield / 120f * 0.75f, Cockpit.fShield.animation["value"].normalizedTime, 2);
+        Assert.Equal(1, Count("HumanShield_Small(Clone)"));
+
+        ShootPlayer(Cockpit.shipVar.shipID);
+        Assert.Equal(110f, Cockpit.frontShield, 0);
+
+        Cockpit.frontShield = 5;
+        ShootPlayer(777);
+        Assert.True(Cockpit.frontShield < 1);
+        Assert.Equal(5f, Cockpit.frontArmor, 1);
+        Assert.Equal(Cockpit.frontArmor / 10f, Cockpit.fArmor.animation["value"].normalizedTime, 2);
+        ShootPlayer(777);
+        Assert.True(Cockpit.isPlayerDead);
+        Assert.False(Cockpit.ship.collider.enabled);
+        Play.Do("2");
+        Assert.Equal("Orbit Camera", Camera.main.name);
+        var billboard = Cockpit.shipRef.transform.FindChild("Billboard");
+        Assert.True(Vector3.Angle(Camera.main.transform.forward, billboard.position - Camera.main.transform.position) < 1);
+    }
+
+    static void ShootPlayer(int shooter)
+    {
+        var body = Cockpit.movementRoot;
+        var bolt = Spawn("FX/Bolt_LTAC", body.position - body.forward * 20, body.rotation);
+        bolt.GetComponent<ProjectileController>().firingShipID = shooter;
+        Play.Do("6");
+    }
 }

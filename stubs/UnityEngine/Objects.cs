@@ -251,10 +251,10 @@ namespace UnityEngine
             position = point + q * (position - point);
             rotation = q * rotation;
         }
-        // The axis is taken in local space and the angle in radians.
+        // Turns about the axis through its centre; the angle is in radians.
         public void RotateAroundLocal(Vector3 axis, float angle)
         {
-            localRotation = localRotation * Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis);
+            rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation;
         }
         public void Translate(float x, float y, float z) { position += rotation * new Vector3(x, y, z); }
     }
