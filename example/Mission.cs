@@ -180,7 +180,7 @@ public static partial class Levels
         if (shipClass == ShipClass.Fighter)
         {
             Shown("Drive Flare", s.gameObject, 0, 0, -4);
-            var flare = Make("Engine Flare", s.gameObject, 0, 0, -5);
+            var flare = Make("Engine Flare", s.gameObject, 0, 0, -7);
             flare.AddComponent<LensFlare>();
             flare.AddComponent<FlareDistanceScale>().flareBrightness = 2;
             s.flareDrive = new Flare();
