@@ -5,6 +5,11 @@ public static partial class Levels
 {
     public static void Register()
     {
+        Engine.AddLevel("Intro", Intro);
+        Engine.AddLevel("MainMenu", MainMenu);
+        Engine.AddLevel("ShipSelect", ShipSelect);
         Engine.AddLevel("CockpitTest", CockpitTest);
+        Engine.AddLevel("RaceSelect", RaceSelect);
+        Engine.AddLevel("AlienShipSelect", AlienShipSelect);
     }
 }

@@ -44,7 +44,17 @@ namespace UnityEngine
         public void AddRelativeTorque(Vector3 t, ForceMode mode)
         {
             t = transform.rotation * t;
-            if (mode == ForceMode.Impulse) angularVelocity += t / mass; else torque += t;
+            if (mode == ForceMode.Impulse) angularVelocity += t / Inertia; else torque += t;
+        }
+        // A solid ball the size of its collider.
+        float Inertia
+        {
+            get
+            {
+                var c = GetComponent<Collider>();
+                float r = c ? c.SphereRadius : 1f;
+                return 0.4f * mass * r * r;
+            }
         }
         public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 
@@ -53,7 +63,7 @@ namespace UnityEngine
         {
             if (isKinematic) { force = torque = Vector3.zero; return; }
             velocity += force / mass * dt;
-            angularVelocity += torque / mass * dt;
+            angularVelocity += torque / Inertia * dt;
             force = torque = Vector3.zero;
             velocity *= Mathf.Max(0f, 1f - drag * dt);
             angularVelocity *= Mathf.Max(0f, 1f - angularDrag * dt);
