@@ -103,7 +103,7 @@ public static partial class Levels
         c.cursorHeight = 0.5f;
         c.skewAmount = 0.1f;
         c.shakeAmount = 1;
-        c.shaker = Make("Shaker", cockpit).transform;
+        c.shaker = Make("Shaker", cockpit, 0.3f, 0.2f, 0).transform;
         Animated(c.shaker.gameObject).Play("shake");
 
         var maneuver = Make("Maneuver Reference");

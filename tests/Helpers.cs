@@ -11,6 +11,7 @@ static class Play
         Engine.Reset();
         // MusicManager keeps its sources for the life of the process; a test starts a new game.
         ((System.Collections.IList)typeof(MusicManager).GetField("sources", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        OptionsMenu.subMenu = OptionsMenu.SubMenu.Root;
         Levels.Register();
         Program.Load(name);
     }
@@ -28,5 +29,26 @@ static class Play
         Console.SetOut(text);
         try { action(); } finally { Console.SetOut(old); }
         return text.ToString();
+    }
+
+    /// <summary>The number of the nth control showing text, as the screen lists it.</summary>
+    public static int Control(string text, int nth = 0)
+    {
+        foreach (var line in GUI.shown)
+        {
+            string shown = line.Split(new[] { ' ' }, 3)[2];
+            if (shown.EndsWith(" (off)")) shown = shown.Substring(0, shown.Length - 6);
+            if (shown == text && nth-- == 0) return int.Parse(line.Split(' ')[0].Substring(1));
+        }
+        throw new InvalidOperationException("no control " + text + " in " + string.Join("; ", GUI.shown));
+    }
+
+    public static bool Off(int control) { return GUI.shown[control - 1].EndsWith("(off)"); }
+
+    /// <summary>Control #n answers value on the next frame.</summary>
+    public static void Set(int control, object value)
+    {
+        GUI.Answer(control, value);
+        Engine.Step();
     }
 }
