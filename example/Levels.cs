@@ -11,5 +11,6 @@ public static partial class Levels
         Engine.AddLevel("CockpitTest", CockpitTest);
         Engine.AddLevel("RaceSelect", RaceSelect);
         Engine.AddLevel("AlienShipSelect", AlienShipSelect);
+        Engine.AddLevel("NetworkTest", NetworkTest);
     }
 }

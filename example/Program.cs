@@ -48,9 +48,21 @@ public static class Program
         else Console.WriteLine("unknown command: " + command);
     }
 
+    static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+
+    /// <summary>While the network is up, frames keep real time, as the other peers do.</summary>
     static void Frames(int n)
     {
-        for (int i = 0; i < n && !Engine.quit; i++) Engine.Step();
+        for (int i = 0; i < n && !Engine.quit; i++)
+        {
+            if (Network.peerType != NetworkPeerType.Disconnected)
+            {
+                int wait = (int)(1000 / 60.0 - clock.Elapsed.TotalMilliseconds);
+                if (wait > 0) System.Threading.Thread.Sleep(wait);
+            }
+            clock.Restart();
+            Engine.Step();
+        }
     }
 
     static KeyCode Key(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name, true); }

@@ -287,6 +287,7 @@ namespace UnityEngine
             return assets.TryGetValue(path, out o) ? o : null;
         }
         internal static void Clear() { assets.Clear(); }
+        internal static string PathOf(Object asset) { return assets.First(p => p.Value == asset).Key; }
     }
 
     public static class Application
@@ -339,6 +340,7 @@ namespace UnityEngine
             GUI.Reset();
             Screen.Reset();
             Physics.contacts.Clear();
+            Network.Reset();
         }
 
         internal static void RequestLevel(int index)
@@ -358,6 +360,7 @@ namespace UnityEngine
             building = false;
             foreach (var c in asleep.ToList()) if (!c.owner.prefab) Wake(c);
             asleep.Clear();
+            Network.NumberSceneViews();
         }
 
         internal static void Wake(Component c)
@@ -424,6 +427,7 @@ namespace UnityEngine
         public static void Step()
         {
             inStep = true;
+            Network.Frame();
             float dt = Time.timeScale / 60f;
             float frameTime = Time.time + dt;
             StartPending();
