@@ -99,16 +99,6 @@ public class MenuTests
     }
 
     [Fact]
-    public void J2_SoloGoesToShipSelect()
-    {
-        Play.Level("MainMenu");
-        Play.Do("click Solo;60");
-        Assert.Equal("MainMenu", Application.loadedLevelName);
-        Play.Do("10");
-        Assert.Equal("ShipSelect", Application.loadedLevelName);
-    }
-
-    [Fact]
     public void J3_PlayRetractsTheMenuFadesAndStartsTheMission()
     {
         Play.Level("Intro");

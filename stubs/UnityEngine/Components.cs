@@ -22,7 +22,7 @@ namespace UnityEngine
         internal Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
         public int renderQueue = 2000;
 
-        public Material() { }
+        internal Material() { }
         internal Material(Material source)
         {
             name = source.name;
@@ -144,7 +144,7 @@ namespace UnityEngine
         public bool loop;
         public float maxDistance = 500f, minDistance = 1f, dopplerLevel = 1f;
         bool playing;
-        public bool isPlaying { get { return playing; } }
+        internal bool isPlaying { get { return playing; } }
         public void Play() { playing = clip != null; time = 0; }
 
         internal override void Tick(float dt)
@@ -212,7 +212,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
+        internal float fieldOfView = 60f;
 
         public static Camera main
         {

@@ -13,9 +13,9 @@ using System.Threading.Tasks;
 namespace UnityEngine
 {
     public enum NetworkPeerType { Disconnected, Server, Client, Connecting }
-    public enum NetworkDisconnection { LostConnection, Disconnected }
-    public enum MasterServerEvent { RegistrationFailedGameType, RegistrationFailedGameName, RegistrationFailedNoServer, RegistrationSucceeded, HostListReceived }
-    public enum RPCMode { Server, Others, OthersBuffered, All, AllBuffered }
+    public enum NetworkDisconnection { LostConnection }
+    public enum MasterServerEvent { HostListReceived }
+    public enum RPCMode { Server, All }
 
     [AttributeUsage(AttributeTargets.Method)]
     public class RPC : Attribute { }
@@ -44,7 +44,7 @@ namespace UnityEngine
 
         public void RPC(string name, RPCMode mode, params object[] args)
         {
-            string route = mode == RPCMode.Server ? "S" : mode == RPCMode.All || mode == RPCMode.AllBuffered ? "A" : "O";
+            string route = mode == RPCMode.Server ? "S" : "A";
             Network.Route(Network.self, viewID, name, route, args.Select(a => a.ToString()).ToArray(), null);
         }
         public void RPC(string name, NetworkPlayer target, params object[] args)
@@ -211,7 +211,7 @@ namespace UnityEngine
         internal static void Route(int sender, int viewID, string name, string route, string[] args, Peer from)
         {
             bool toServer = route == "S" || route == "P0";
-            bool here = route == "A" || (route == "O" && sender != self) || (toServer && isServer) || route == "P" + self;
+            bool here = route == "A" || (toServer && isServer) || route == "P" + self;
             string line = "rpc\t" + sender + "\t" + viewID + "\t" + name + "\t" + route + string.Concat(args.Select(a => "\t" + Uri.EscapeDataString(a)));
             if (isClient && from == null && !(toServer && isServer) && route != "P" + self) Send(null, line);
             else if (isServer && !toServer)

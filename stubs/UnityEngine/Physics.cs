@@ -5,9 +5,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+    public enum ForceMode { Force, Impulse }
+    public enum CollisionDetectionMode { Continuous }
+    public enum RigidbodyInterpolation { None }
 
     public class PhysicMaterial : Object { }
 
@@ -27,7 +27,7 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
+        internal Vector3 velocity, angularVelocity;
         public float mass = 1f, drag, angularDrag = 0.05f;
         public bool useGravity = true, isKinematic, freezeRotation;
         public CollisionDetectionMode collisionDetectionMode;
@@ -92,7 +92,8 @@ namespace UnityEngine
     {
         public Collider collider;
         public ContactPoint[] contacts;
-        public Vector3 relativeVelocity, impactForceSum;
+        public Vector3 impactForceSum;
+        internal Vector3 relativeVelocity;
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
     }
