@@ -147,7 +147,7 @@ public class NetworkTests
             var ship = GameObject.Find("Player Ship");
             Assert.False(cam.camera.enabled);
             // The server's ship, made here from its Resources path.
-            Assert.Single(Engine.scene.Where(g => !g.destroyed && g.name == "Network Ship(Clone)"));
+            Assert.Single(Engine.scene, g => !g.destroyed && g.name == "Network Ship(Clone)");
 
             bool remoteBolts = false;
             for (int i = 0; i < 300 && !remoteBolts; i++)
