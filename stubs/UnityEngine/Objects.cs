@@ -52,6 +52,7 @@ namespace UnityEngine
             AttachNew(typeof(Transform));
             Engine.scene.Add(this);
         }
+        // A copy's object: Instantiate gives it its components and puts it in the scene.
         internal GameObject(string name, bool register)
         {
             this.name = name;
@@ -366,7 +367,9 @@ namespace UnityEngine
         {
             var mb = c as MonoBehaviour;
             if (mb == null || mb.awoken || c.owner.prefab) return;
-            if (building || !c.owner.activeInHierarchy) { asleep.Add(c); return; }
+            if (building) { asleep.Add(c); return; }
+            // An inactive object wakes when it first starts.
+            if (!c.owner.activeInHierarchy) return;
             mb.awoken = true;
             Send(mb, "Awake");
         }
