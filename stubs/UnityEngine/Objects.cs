@@ -77,7 +77,7 @@ namespace UnityEngine
             return c;
         }
 
-        public Component AddComponent(Type t)
+        internal Component AddComponent(Type t)
         {
             var c = AttachNew(t);
             if (!prefab) Engine.Wake(c);
@@ -90,13 +90,13 @@ namespace UnityEngine
         {
             return components.Where(c => !c.destroyed && t.IsInstanceOfType(c));
         }
-        public Component GetComponent(Type t) { return Live(t).FirstOrDefault(); }
+        internal Component GetComponent(Type t) { return Live(t).FirstOrDefault(); }
         public Component GetComponent(string className)
         {
             return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == className);
         }
         public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-        public T[] GetComponents<T>() where T : Component { return Live(typeof(T)).Cast<T>().ToArray(); }
+        internal T[] GetComponents<T>() where T : Component { return Live(typeof(T)).Cast<T>().ToArray(); }
 
         internal IEnumerable<GameObject> Tree()
         {
@@ -139,7 +139,6 @@ namespace UnityEngine
         public new string name { get { return owner.name; } set { owner.name = value; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public bool CompareTag(string t) { return owner.tag == t; }
-        public Component GetComponent(Type t) { return owner.GetComponent(t); }
         public Component GetComponent(string className) { return owner.GetComponent(className); }
         public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
         public T GetComponentInChildren<T>() where T : Component { return owner.GetComponentInChildren<T>(); }
@@ -199,7 +198,7 @@ namespace UnityEngine
             parentT = p;
             p.children.Add(this);
         }
-        public Transform root { get { return parentT == null ? this : parentT.root; } }
+        internal Transform root { get { return parentT == null ? this : parentT.root; } }
 
         internal Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
         internal Vector3 TransformPoint(Vector3 p)
