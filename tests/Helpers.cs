@@ -9,11 +9,19 @@ static class Play
     public static void Level(string name)
     {
         Engine.Reset();
-        // MusicManager keeps its sources for the life of the process; a test starts a new game.
-        ((System.Collections.IList)typeof(MusicManager).GetField("sources", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        // MusicManager's sources and cInput's bindings last as long as the process; a test starts a new game.
+        Clear(typeof(MusicManager), "sources");
+        Clear(typeof(cInput), "entries");
+        Clear(typeof(cInput), "axes");
         OptionsMenu.subMenu = OptionsMenu.SubMenu.Root;
         Levels.Register();
         Program.Load(name);
+    }
+
+    static void Clear(Type type, string field)
+    {
+        object collection = type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        collection.GetType().GetMethod("Clear").Invoke(collection, null);
     }
 
     public static void Do(string commands)
