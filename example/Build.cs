@@ -16,7 +16,7 @@ public static partial class Levels
     static GameObject Shown(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)
     {
         var g = Make(name, parent, x, y, z);
-        g.AddComponent<MeshRenderer>();
+        g.AddComponent<Renderer>();
         return g;
     }
 

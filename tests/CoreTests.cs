@@ -4,13 +4,20 @@ using Xunit;
 
 public class CoreTests
 {
-    [Fact]
-    public void J6_SpriteSheetSequencesPlayThroughTheLoop()
+    /// <summary>A sprite sheet on an object with a renderer, run by the loop.</summary>
+    static AnimateTiledTexture Sprite()
     {
         Engine.Reset();
         var sprite = new GameObject("sprite");
-        sprite.AddComponent<MeshRenderer>();
-        var anim = sprite.AddComponent<AnimateTiledTexture>();
+        sprite.AddComponent<Renderer>();
+        return sprite.AddComponent<AnimateTiledTexture>();
+    }
+
+    [Fact]
+    public void J6_SpriteSheetSequencesPlayThroughTheLoop()
+    {
+        var anim = Sprite();
+        var sprite = anim.gameObject;
         anim.Animations = new List<string> { "idle: 0-3", "hit: 2x 4-5", "no sequence here" };
 
         string log = Play.Output(() => Engine.Step());
@@ -36,10 +43,8 @@ public class CoreTests
     [Fact]
     public void J6_ScriptControlledFramesComeFromSetCurrentFrame()
     {
-        Engine.Reset();
-        var sprite = new GameObject("sprite");
-        sprite.AddComponent<MeshRenderer>();
-        var anim = sprite.AddComponent<AnimateTiledTexture>();
+        var anim = Sprite();
+        var sprite = anim.gameObject;
         anim.startupOption = AnimateTiledTexture.PlayMode.ScriptControlled;
         Engine.Step();
         anim.SetCurrentFrame(6);

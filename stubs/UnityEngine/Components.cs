@@ -10,8 +10,7 @@ namespace UnityEngine
     public class Flare : Object { }
     public class AudioClip : Object
     {
-        internal float clipLength = 1f;
-        public float length { get { return clipLength; } }
+        internal float length = 1f;
     }
 
     public class Material : Object
@@ -75,8 +74,6 @@ namespace UnityEngine
         }
     }
 
-    public class MeshRenderer : Renderer { }
-
     public class TextMesh : Component
     {
         public string text = "";
@@ -91,7 +88,6 @@ namespace UnityEngine
 
     public class AnimationState
     {
-        public string name;
         internal float length = 1f;
         public float speed = 1f;
         public float normalizedTime;
@@ -107,7 +103,7 @@ namespace UnityEngine
             get
             {
                 AnimationState s;
-                if (!states.TryGetValue(clip, out s)) states[clip] = s = new AnimationState { name = clip };
+                if (!states.TryGetValue(clip, out s)) states[clip] = s = new AnimationState();
                 return s;
             }
         }

@@ -14,7 +14,7 @@ namespace UnityEngine
     public struct LayerMask
     {
         int mask;
-        public int value { get { return mask; } set { mask = value; } }
+        public int value { get { return mask; } }
         public static implicit operator int(LayerMask m) { return m.mask; }
         public static implicit operator LayerMask(int m) { return new LayerMask { mask = m }; }
         static readonly string[] names = new string[32];
@@ -77,10 +77,8 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point, normal;
+        public Vector3 point;
         public float distance;
-        public Collider collider;
-        public Transform transform { get { return collider.transform; } }
     }
 
     public struct ContactPoint
@@ -147,8 +145,6 @@ namespace UnityEngine
             if (t < 0 || t > maxDistance) return false;
             hit.distance = t;
             hit.point = ray.origin + ray.direction * t;
-            hit.normal = (hit.point - Centre).normalized;
-            hit.collider = this;
             return true;
         }
     }
@@ -169,8 +165,6 @@ namespace UnityEngine
         internal override Vector3 LocalExtents { get { return new Vector3(radius, Math.Max(radius, height / 2), radius); } }
         internal override Vector3 LocalCenter { get { return center; } }
     }
-
-    public class BoxCollider : Collider { }
 
     // The mesh is taken as a unit box scaled with its object.
     public class MeshCollider : Collider { }
