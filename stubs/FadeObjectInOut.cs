@@ -19,7 +19,6 @@ public class FadeObjectInOut : MonoBehaviour
 
     void Update()
     {
-        if (rate == 0) return;
         fadeAlpha = Mathf.MoveTowards(fadeAlpha, target, rate * Time.deltaTime);
         foreach (Renderer r in GetComponentsInChildren<Renderer>())
         {

@@ -78,7 +78,8 @@ public static class cInput
     {
         string[] pair;
         if (!axes.TryGetValue(name, out pair)) return 0f;
-        Func<string, float> strength = n => { var e = Find(n); return e == null ? 0f : e.keys.Max(Value); };
+        // A key keeps the axis up on the frame it is released, as cInput's axes ease back to 0.
+        Func<string, float> strength = n => { var e = Find(n); return e == null ? 0f : Math.Max(e.keys.Max(Value), GetKeyUp(n) ? 1f : 0f); };
         return strength(pair[1]) - strength(pair[0]);
     }
 

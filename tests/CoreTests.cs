@@ -32,7 +32,7 @@ public class CoreTests
         Assert.Equal(5, anim.CurrentFrame);
         var mat = sprite.renderer.material;
         Assert.Equal(new Vector2(0.25f, 0.5f), mat.GetTextureOffset("_MainTex"));
-        Assert.Equal(new Vector2(0.25f, 0.25f), mat.GetTextureScale("_MainTex"));
+        Assert.Equal(new Vector2(0.25f, 0.25f), mat.scales["_MainTex"]);
         Assert.False(anim.isDone);
 
         for (int i = 0; i < 30; i++) Engine.Step();
@@ -68,9 +68,9 @@ public class CoreTests
         Assert.Equal(0f, phi);
 
         var m = Converter.DirectionVectorsToRotationMatrix(new Vector3(0, 0, 2), new Vector3(3, 0, 0), new Vector3(0, 4, 0));
-        Assert.Equal(new Vector4(3, 0, 0, 0), m.GetColumn(0));
-        Assert.Equal(new Vector4(0, 4, 0, 0), m.GetColumn(1));
-        Assert.Equal(new Vector4(0, 0, 2, 0), m.GetColumn(2));
-        Assert.Equal(new Vector4(0, 0, 0, 1), m.GetColumn(3));
+        Assert.Equal(new[] { 3f, 0, 0, 0 }, new[] { m[0, 0], m[1, 0], m[2, 0], m[3, 0] });
+        Assert.Equal(new[] { 0f, 4, 0, 0 }, new[] { m[0, 1], m[1, 1], m[2, 1], m[3, 1] });
+        Assert.Equal(new[] { 0f, 0, 2, 0 }, new[] { m[0, 2], m[1, 2], m[2, 2], m[3, 2] });
+        Assert.Equal(new[] { 0f, 0, 0, 1 }, new[] { m[0, 3], m[1, 3], m[2, 3], m[3, 3] });
     }
 }

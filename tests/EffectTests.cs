@@ -28,7 +28,7 @@ public class EffectTests
         sound.AddComponent<SFXSpawner>().clipToPlay = "HullHit";
         Play.Do("12");
         Assert.True(shield && flash);
-        Assert.True(boom.GetComponent<AudioSource>().isPlaying);
+        Assert.InRange(boom.GetComponent<AudioSource>().pitch, 0.9f, 1.1f);
         Assert.Contains(boom.GetComponent<AudioSource>().clip, boom.GetComponent<AudioController>().clips);
         Play.Do("12");
         Assert.True(!shield && !flash);

@@ -7,15 +7,6 @@ public class MissionTests
 {
     static Transform Container { get { return GameObject.Find("Transform Container").transform; } }
     static ShipController[] Ships { get { return Container.Cast<Transform>().Select(t => t.GetComponent<ShipController>()).ToArray(); } }
-    static CockpitController Cockpit { get { return GameObject.FindGameObjectWithTag("Cockpit").GetComponent<CockpitController>(); } }
-
-    /// <summary>The level after the launch, with the player in control.</summary>
-    static void Launched()
-    {
-        Play.Level("CockpitTest");
-        Play.Do("400");
-        Assert.Null(GameObject.Find("Launchbay_01"));
-    }
 
     [Fact]
     public void J12_MissionRegistersShipsSpawnsAndTakesKeys()
@@ -35,8 +26,14 @@ public class MissionTests
         Play.Do("60");
         var layers = GameObject.Find("Mission Manager").GetComponents<AudioSource>();
         Assert.True(layers[0].volume > 0.4f && layers[1].volume == 0 && layers[2].volume == 0);
+        // A volume stays within 0..1, so past 18 ships the calm layer is silent two seconds later.
+        Play.Do("840");
+        Assert.Equal(1f, layers[0].volume);
+        for (int i = 0; i < 14; i++) Play.Do("press Space;1;release Space;1");
+        Play.Do("120");
+        Assert.True(layers[0].volume == 0 && layers[1].volume == 1);
 
-        Play.Do("400;press F2;1;release F2;1");
+        Play.Do("press F2;1;release F2;1");
         var mission = GameObject.Find("Mission Manager").GetComponent<MissionManager>();
         Assert.True(mission.isPaused);
         Assert.NotNull(GameObject.Find("Options Menu(Clone)"));
@@ -96,6 +93,11 @@ public class FlightTests
         Play.Do("press A;30;release A;10");
         Assert.True(Vector3.Angle(up, body.up) > 5);
         Assert.True(Cockpit.fuel.animation["value"].normalizedTime < 1);
+
+        // Roll Right tapped twice: the release is seen through the Roll axis and the quick roll plays.
+        var roll = GameObject.Find("Maneuver Reference(Clone)").animation["rollRight"];
+        Play.Do("press D;4;release D;4;press D;2;release D");
+        Assert.True(roll.enabled);
     }
 
     [Fact]

@@ -73,7 +73,8 @@ public class NetworkTests
         Assert.Equal(new[] { "4B3289FF", "Test Game", port.ToString(), "1", "32" }, File.ReadAllLines(host));
         var ship = GameObject.Find("Player Ship");
         Assert.NotNull(ship.GetComponent<SimplePlayerController>());
-        Assert.StartsWith("<b>Ace</b> has joined the game", Console);
+        // Only the first of the two ShowConsoleMessage methods on the Network Manager runs.
+        Assert.Equal("<b>Ace</b> has joined the game\n", Console);
         Play.Do("170");
         Assert.StartsWith("<b>Ace</b>", Console);
         Play.Do("60");
@@ -101,6 +102,9 @@ public class NetworkTests
                 Assert.Contains("Button Test Game (1/32 players)", c);
                 Assert.Contains("<b>Bee</b> has joined the game", c);
                 Assert.Contains("<b>Bee</b> has joined the game", s);
+                // Each announcement once on each peer.
+                foreach (var peer in new[] { c, s })
+                    Assert.DoesNotContain("<b>Bee</b> has joined the game\n<b>Bee</b>", peer);
                 foreach (var peer in new[] { c, s })
                     foreach (var cell in new[] { "Label Player", "Label Kills", "Label Deaths", "Label Ace", "Label Bee" })
                         Assert.Contains(cell, peer);
@@ -109,21 +113,30 @@ public class NetworkTests
         }
     }
 
+    static void WaitForFailure()
+    {
+        var clock = Stopwatch.StartNew();
+        while (!Console.StartsWith("<b>Failed") && clock.Elapsed.TotalSeconds < 10) Play.Do("1");
+        Assert.StartsWith("<b>Failed</b> to connect to the server", Console);
+        Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+    }
+
     [Fact]
-    public void J29_AHostThatNoLongerAnswersFailsToConnect()
+    public void J29_AFullHostOrOneThatNoLongerAnswersFailsToConnect()
     {
         int port = FreePort();
-        using (var server = new Peer(Host(port, "3000")))
+        using (var server = new Peer("set 6 1;" + Host(port, "3000")))
         {
             Assert.True(server.WaitFor("has joined the game"));
             Play.Level("NetworkTest");
             Play.Do("1;click Search Games;3");
+            // A limit of one player: the host itself.
+            Play.Do("click Test Game (1/1 players);1");
+            WaitForFailure();
+            Play.Do("240");
             server.Kill();
-            Play.Do("click Test Game (1/32 players);1");
-            var clock = Stopwatch.StartNew();
-            while (!Console.Contains("Failed") && clock.Elapsed.TotalSeconds < 10) Play.Do("1");
-            Assert.StartsWith("<b>Failed</b> to connect to the server", Console);
-            Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+            Play.Do("click Test Game (1/1 players);1");
+            WaitForFailure();
         }
     }
 

@@ -117,6 +117,11 @@ public class OptionsTests
         Play.Do("1");
         Assert.True(Shows("30%") && Shows("12%"));
         Assert.Equal(12f, SoundOptionsMenu.voiceVolume);
+        // A scrollbar answers within its ends.
+        Play.Set(Play.Control("30.5"), 150f);
+        Play.Do("1");
+        Assert.True(Shows("100%"));
+        Assert.Equal(100f, SoundOptionsMenu.musicVolume);
         Play.Do("click Default;1");
         Assert.Equal(new[] { 65f, 100f, 100f }, new[] { SoundOptionsMenu.musicVolume, SoundOptionsMenu.soundVolume, SoundOptionsMenu.voiceVolume });
         Play.Do("click Back;1");
@@ -170,7 +175,11 @@ public class OptionsTests
         Play.Set(Play.Control("2"), 1.5f);
         Play.Do("1");
         Assert.True(Shows("150%"));
-        Play.Set(Play.Control("1.5"), 2f);
+        // A slider answers within its ends: the cursor stays on the screen.
+        Play.Set(Play.Control("1.5"), 10f);
+        Play.Do("1");
+        Assert.True(Shows("300%"));
+        Play.Set(Play.Control("3"), 2f);
 
         Play.Set(Play.Control("Left Mouse Button"), true);
         Play.Do("1");

@@ -48,7 +48,6 @@ namespace UnityEngine
         public void SetTextureOffset(string property, Vector2 v) { offsets[property] = v; }
         public void SetTextureScale(string property, Vector2 v) { scales[property] = v; }
         internal Vector2 GetTextureOffset(string property) { Vector2 v; return offsets.TryGetValue(property, out v) ? v : Vector2.zero; }
-        internal Vector2 GetTextureScale(string property) { Vector2 v; return scales.TryGetValue(property, out v) ? v : new Vector2(1, 1); }
     }
 
     public class Renderer : Component
@@ -136,11 +135,13 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f, time;
+        public float pitch = 1f, time;
         public bool loop;
         public float maxDistance = 500f, minDistance = 1f, dopplerLevel = 1f;
         bool playing;
-        internal bool isPlaying { get { return playing; } }
+        float level = 1f;
+        // The engine keeps a volume within 0..1.
+        public float volume { get { return level; } set { level = Mathf.Clamp01(value); } }
         public void Play() { playing = clip != null; time = 0; }
 
         internal override void Tick(float dt)

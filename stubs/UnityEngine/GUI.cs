@@ -61,11 +61,11 @@ namespace UnityEngine
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.Control("Toggle", value.ToString(), value); }
         public static float HorizontalScrollbar(float value, float size, float leftValue, float rightValue, params GUILayoutOption[] options)
         {
-            return GUI.Control("Scrollbar", value.ToString("0.##"), value);
+            return Mathf.Clamp(GUI.Control("Scrollbar", value.ToString("0.##"), value), leftValue, rightValue - size);
         }
         public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
         {
-            return GUI.Control("Slider", value.ToString("0.##"), value);
+            return Mathf.Clamp(GUI.Control("Slider", value.ToString("0.##"), value), leftValue, rightValue);
         }
     }
 }

@@ -162,7 +162,6 @@ namespace UnityEngine
             set { M[row + column * 4] = value; }
         }
         public void SetColumn(int i, Vector4 v) { this[0, i] = v.x; this[1, i] = v.y; this[2, i] = v.z; this[3, i] = v.w; }
-        internal Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
     }
 
     public struct Color

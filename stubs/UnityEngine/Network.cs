@@ -99,8 +99,10 @@ namespace UnityEngine
             inbox.Enqueue(() => Broadcast("OnServerInitialized"));
         }
 
+        // The server takes no more clients than InitializeServer was given.
         static void Accept(TcpClient socket)
         {
+            if (peers.Count >= limit - 1) { socket.Close(); return; }
             var peer = Open(socket, nextPeer++);
             peer.Send("hello\t" + peer.id);
             foreach (var line in instantiated) peer.Send(line);
@@ -147,8 +149,11 @@ namespace UnityEngine
         {
             if (!peers.Remove(peer)) return;
             if (isServer) { MasterServer.Write(); return; }
+            // Closed before the server said hello: the server refused the connection.
+            bool refused = peerType == NetworkPeerType.Connecting;
             peerType = NetworkPeerType.Disconnected;
-            Broadcast("OnDisconnectedFromServer", NetworkDisconnection.LostConnection);
+            if (refused) Broadcast("OnFailedToConnect");
+            else Broadcast("OnDisconnectedFromServer", NetworkDisconnection.LostConnection);
         }
 
         static void Broadcast(string message, params object[] args)
@@ -219,7 +224,7 @@ namespace UnityEngine
             if (here) Deliver(viewID, name, args, sender);
         }
 
-        // Runs the [RPC] method of that name on every behaviour of the view's object.
+        // Runs the first [RPC] method of that name on the view's object, as the engine does.
         static void Deliver(int viewID, string name, string[] args, int sender)
         {
             var view = Views().FirstOrDefault(v => v.viewID == viewID);
@@ -232,6 +237,7 @@ namespace UnityEngine
                     .Take(m.GetParameters().Length).ToArray();
                 try { m.Invoke(b, call); }
                 catch (System.Reflection.TargetInvocationException e) { Console.WriteLine("Exception in " + name + ": " + e.InnerException); }
+                return;
             }
         }
 

@@ -288,7 +288,6 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate;
-        public static int loadedLevel { get { return Engine.level; } }
         public static string loadedLevelName { get { return Engine.level >= 0 ? Engine.levels[Engine.level].Key : ""; } }
         public static void LoadLevel(int index) { Engine.RequestLevel(index); }
         public static void LoadLevel(string name) { Engine.RequestLevel(Engine.levels.FindIndex(l => l.Key == name)); }

@@ -91,7 +91,6 @@ namespace UnityEngine
         public Collider collider;
         public ContactPoint[] contacts;
         public Vector3 impactForceSum;
-        internal Vector3 relativeVelocity;
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
     }
@@ -243,7 +242,6 @@ namespace UnityEngine
             {
                 collider = other,
                 contacts = new[] { new ContactPoint { point = (point + self.Centre - n * self.SphereRadius) / 2, normal = n } },
-                relativeVelocity = relative,
                 impactForceSum = relative * (otherBody ? otherBody.mass : 1f)
             };
         }
