@@ -7,7 +7,8 @@ using Gun = WeaponController.GunType;
 /// <summary>Level CockpitTest: the mission, and the prefabs and resources it reaches.</summary>
 public static partial class Levels
 {
-    const int Weapons = 12;
+    // The beam's Linecast passes through both layers.
+    const int Weapons = 12, Player = 13;
     static readonly int AllButWeapons = ~(1 << Weapons);
 
     static void CockpitTest()
@@ -30,6 +31,7 @@ public static partial class Levels
         mission.alienFighterPrefabs = new List<GameObject> { Engine.Prefab(AlienFighter("Jurhta", Gun.FtholterGun)), Engine.Prefab(AlienFighter("Eurhti", Gun.GtholtaCannon)) };
         mission.optionsMenu = OptionsOverlay();
         mission.pauseTimeScale = 0;
+        mission.spawnEnemies = true;
         manager.AddComponent<MusicManager>().layers = new List<AudioClip> { Sound("Calm"), Sound("Tense"), Sound("Battle") };
 
         var body = PlayerBody();
@@ -62,6 +64,7 @@ public static partial class Levels
     static GameObject PlayerBody()
     {
         var body = Make("Player");
+        body.layer = Player;
         body.AddComponent<Rigidbody>();
         body.AddComponent<SphereCollider>();
         body.AddComponent<PlayerDamageController>();
@@ -73,6 +76,7 @@ public static partial class Levels
         Make("Flare Camera", main).AddComponent<Camera>();
         Make("Orbit Camera", body, 0, 10, -40).AddComponent<Camera>().enabled = false;
         var collision = Make("Cockpit Collision", body, 0, 0, 35);
+        collision.layer = Player;
         collision.AddComponent<SphereCollider>();
         collision.AddComponent<ColliderDetector>();
         return body;
@@ -318,10 +322,11 @@ public static partial class Levels
         {
             var m = Projectile("Missile_" + missile, ProjectileController.ProjectileType.Missile, 150, 2000, 40, Engine.Prefab(Explosion("Missile Explosion")));
             m.GetComponent<ProjectileController>().missileTrail = Engine.Prefab(Particles("Missile Trail"));
+            m.GetComponent<ProjectileController>().missileTrail.AddComponent<AutoParticleKill>();
             Particles("EngineFlare", m);
             Resources.Add("Missile/Missile_" + missile, m);
         }
-        Resources.Add("FX/Beam_Asthertas", Beam());
+        Resources.Add("FX/Beam_Asthertas", Beam(hit));
 
         Resources.Add("FX/SpeedBlasts", Particles("SpeedBlasts"));
         foreach (var icon in new[] { "Neutron", "LTAC", "RPC", "Phoenix", "Cyclops", "Wyvern" })
@@ -344,7 +349,8 @@ public static partial class Levels
         Resources.Add("SFX/HullHit", Sound("HullHit"));
         foreach (var race in new[] { "Human", "Alien" })
         {
-            var sparks = Make("Deathspin_" + race + "_01");
+            var sparks = Particles("Deathspin_" + race + "_01");
+            sparks.AddComponent<AutoParticleKill>();
             Particles("Sparks", sparks);
             Particles("Smoke", sparks);
             Resources.Add("FX/Deathspin_" + race + "_01", sparks);
@@ -353,7 +359,7 @@ public static partial class Levels
         }
     }
 
-    static GameObject Beam()
+    static GameObject Beam(GameObject hitEffect)
     {
         var g = Make("Beam_Asthertas");
         g.tag = "Weapon";
@@ -363,8 +369,20 @@ public static partial class Levels
         p.range = 300;
         p.damage = 6;
         p.BeamDuration = 1;
-        p.BeamCollision = g.AddComponent<CapsuleCollider>();
-        p.BeamCollision.isTrigger = true;
+        p.destroyEffect = hitEffect;
+        // The capsule runs along its object's Y, turned here to the beam's forward. Ships and the
+        // dummy read the weapon's tag and ProjectileController off the collider's own object: this
+        // one holds the damage and hit effect only, and stays off.
+        var collision = Make("Beam Collision", g);
+        collision.transform.localRotation = Quaternion.Euler(90, 0, 0);
+        collision.tag = "Weapon";
+        collision.layer = Weapons;
+        p.BeamCollision = collision.AddComponent<CapsuleCollider>();
+        var hits = collision.AddComponent<ProjectileController>();
+        hits.projectileType = ProjectileController.ProjectileType.Special;
+        hits.damage = p.damage;
+        hits.destroyEffect = hitEffect;
+        hits.enabled = false;
         p.Beam = Shown("Beam", g);
         Sprite(p.Beam, AnimateTiledTexture.PlayMode.PlayAndLoop, "fire: 0-3", "disappate: 4-7");
         p.BeamFlash = Shown("Beam Flash", g);

@@ -281,19 +281,19 @@ public class ProjectileController : MonoBehaviour
 			}
 			
 			//if beam is dead, then play off animations
-			if(BeamEngaged && beamLife <= 0)
+			if(BeamEngaged && beamLife <= 0 && !BeamDone)
 			{
-				// Runs every physics step once the beam life ends, until the animation reports
-				// done.
+				// Played once, on the physics step the beam life ends.
 				BeamAnimation.PlayAnim("disappate", AnimateTiledTexture.PlayMode.Play);
 				FlashAnimation.PlayAnim("disappate", AnimateTiledTexture.PlayMode.Play);
 				gameObject.transform.parent = null;
+				BeamDone = true;
 			}
 			
 			//once the beam is done, then cleanup all objects
 			if(BeamAnimation.isDone && BeamEngaged && beamLife <= 0)
 			{
-				Destroy(this);
+				Destroy(gameObject);
 			}
 		}
 

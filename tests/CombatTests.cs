@@ -17,7 +17,7 @@ public class CombatTests
     }
 
     /// <summary>A ship far from the others, flying no AI.</summary>
-    static ShipController Target(Vector3 at)
+    internal static ShipController Target(Vector3 at)
     {
         Mission.SpawnShip(MissionManager.ShipType.RandomAlien, at, Quaternion.identity, "", true);
         Play.Do("2");
@@ -25,7 +25,7 @@ public class CombatTests
     }
 
     /// <summary>A bolt from a ship with id shooter, flying from 30 units off into the point.</summary>
-    static ProjectileController Shoot(Vector3 at, int shooter, Vector3 from)
+    internal static ProjectileController Shoot(Vector3 at, int shooter, Vector3 from)
     {
         var bolt = (GameObject)Object.Instantiate(Resources.Load("FX/Bolt_LTAC"), at + from * 30, Quaternion.LookRotation(-from));
         var p = bolt.GetComponent<ProjectileController>();
@@ -202,19 +202,20 @@ public class CombatTests
     }
 
     [Fact]
-    public void J20_TheBeamReachesToTheFirstHitThenDissipates()
+    public void J20_TheBeamReachesPastTheCockpitToTheFirstHitDamagesItThenGoes()
     {
         Launched();
         var body = Cockpit.movementRoot;
-        var dummy = GameObject.Find("Target Dummy").transform;
-        dummy.position = body.position + body.forward * 20;
+        var ship = Target(body.position + body.forward * 80);
         Play.Do("press R;1;release R;1;press E;1;release E;1;press E;1;release E;1;press Mouse1;2;release Mouse1;2");
         var beam = GameObject.Find("Beam_Asthertas(Clone)");
         float reach = beam.transform.FindChild("Beam").localScale.z;
-        Assert.True(reach > 10 && reach < 20);
+        Assert.InRange(reach, 60, 80);
+        Assert.Equal(114f, ship.Shields.y);
         Play.Do("70");
         Assert.Null(beam.transform.parent);
-        Assert.Equal(4, beam.transform.FindChild("Beam").GetComponent<AnimateTiledTexture>().CurrentFrame);
+        Play.Do("50");
+        Assert.True(beam == null);
     }
 
     [Fact]

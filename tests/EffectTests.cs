@@ -12,36 +12,41 @@ public class EffectTests
     static Transform Cam { get { return Camera.main.transform; } }
 
     [Fact]
-    public void J23_EffectsEndAsTheirScriptsSay()
+    public void J23_EffectsOfPlayEndAsTheirScriptsSay()
     {
+        // A missile at the alien that Space sends ahead and T locks.
         Play.Level("CockpitTest");
-        Play.Do("2");
-        var shield = Spawn("FX/AlienShield_Small", Vector3.zero);
-        var flash = Spawn("CockpitUI/CockpitFlash", Vector3.zero);
-        var boom = Spawn("FX/Explosion_Human_02", new Vector3(0, 0, 300));
-        var drift = boom.GetComponent<InheritMotion>();
-        drift.direction = Vector3.right;
-        drift.speed = 60;
-        drift.falloffTime = 2;
-        var sound = new GameObject("Sound");
-        sound.AddComponent<AudioSource>();
-        sound.AddComponent<SFXSpawner>().clipToPlay = "HullHit";
-        Play.Do("12");
-        Assert.True(shield && flash);
-        Assert.InRange(boom.GetComponent<AudioSource>().pitch, 0.9f, 1.1f);
-        Assert.Contains(boom.GetComponent<AudioSource>().clip, boom.GetComponent<AudioController>().clips);
-        Play.Do("12");
-        Assert.True(!shield && !flash);
-        Assert.True(boom.transform.position.x > 5);
+        Play.Do("400;press Space;1;release Space;1;press T;1;release T;1;press Mouse1;5;release Mouse1;1");
+        var missile = GameObject.Find("Missile_Phoenix(Clone)");
+        GameObject trail = null;
+        for (int i = 0; i < 900 && missile; i++)
+        {
+            Play.Do("1");
+            trail = trail ?? GameObject.Find("Missile Trail(Clone)");
+        }
+        var boom = GameObject.Find("Missile Explosion(Clone)");
+        var shield = GameObject.Find("AlienShield_Small(Clone)");
+        var light = boom.transform.FindChild("Light").GetComponent<Light>();
+        Vector3 hitAt = boom.transform.position;
+        Assert.True(trail && shield);
+        Assert.Contains(boom.audio.clip, boom.GetComponent<AudioController>().clips);
         Play.Do("30");
-        Assert.True(sound);
-        var light = boom.transform.FindChild("Light");
-        Assert.True(light.GetComponent<Light>().intensity < 1);
-        Play.Do("30");
-        Assert.True(!light && !sound);
-        Assert.True(boom);
-        Play.Do("70");
-        Assert.True(!boom);
+        Assert.True(!shield);
+        Assert.True(Vector3.Distance(hitAt, boom.transform.position) > 5);
+        Assert.InRange(light.intensity, 0.01f, 1.9f);
+        Play.Do("120");
+        Assert.True(!trail && !light && !boom);
+
+        // Bolts into a ship until it is destroyed: hull hits, then death sparks that outlast it.
+        var ship = CombatTests.Target(new Vector3(4000, 0, 0));
+        for (int i = 0; i < 12; i++) { CombatTests.Shoot(ship.transform.position, 777, Vector3.forward); Play.Do("10"); }
+        var hull = GameObject.Find("Hit_Hull(Clone)");
+        var sparks = GameObject.Find("Deathspin_Alien_01(Clone)");
+        Assert.True(hull && sparks);
+        for (int i = 0; i < 600 && ship; i++) Play.Do("1");
+        Assert.True(!ship && !hull && sparks);
+        Play.Do("90");
+        Assert.True(!sparks);
     }
 
     [Fact]

@@ -37,6 +37,11 @@ public class MissionTests
         var mission = GameObject.Find("Mission Manager").GetComponent<MissionManager>();
         Assert.True(mission.isPaused);
         Assert.NotNull(GameObject.Find("Options Menu(Clone)"));
+        // The pause stops the world.
+        var flying = Ships.First(s => s.GetComponent<AlternateAI>() != null).transform;
+        Vector3 at = flying.position;
+        Play.Do("60");
+        Assert.Equal(at, flying.position);
 
         foreach (var f in Directory.GetFiles(".", "screenshot*.png")) File.Delete(f);
         Play.Do("press F4;1;release F4;1");
@@ -49,7 +54,6 @@ public class MissionTests
     public void J12_WavesComeWhenSpawnEnemiesIsOn()
     {
         Play.Level("CockpitTest");
-        GameObject.Find("Mission Manager").GetComponent<MissionManager>().spawnEnemies = true;
         Play.Do("1490");
         Assert.Equal(5, Container.GetChildCount());
         Play.Do("20");
