@@ -6,7 +6,7 @@ public static partial class Levels
 {
     static GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)
     {
-        var g = new GameObject(name);
+        GameObject g = new GameObject(name);
         if (parent != null) g.transform.parent = parent.transform;
         g.transform.localPosition = new Vector3(x, y, z);
         return g;
@@ -15,7 +15,7 @@ public static partial class Levels
     /// <summary>An object with a renderer.</summary>
     static GameObject Shown(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)
     {
-        var g = Make(name, parent, x, y, z);
+        GameObject g = Make(name, parent, x, y, z);
         g.AddComponent<Renderer>();
         return g;
     }
@@ -35,14 +35,14 @@ public static partial class Levels
 
     static List<Texture2D> Arts(string name, int count)
     {
-        var list = new List<Texture2D>();
+        List<Texture2D> list = new List<Texture2D>();
         for (int i = 0; i < count; i++) list.Add(Art(name + i));
         return list;
     }
 
     static AnimateTiledTexture Sprite(GameObject g, AnimateTiledTexture.PlayMode mode, params string[] animations)
     {
-        var a = g.AddComponent<AnimateTiledTexture>();
+        AnimateTiledTexture a = g.AddComponent<AnimateTiledTexture>();
         a.startupOption = mode;
         a.Animations = new List<string>(animations);
         return a;

@@ -7,10 +7,10 @@ public static partial class Levels
     /// <summary>The camera the 3D buttons are clicked through, tagged DisplayCamera.</summary>
     static GameObject DisplayCamera()
     {
-        var main = Make("Main Camera");
+        GameObject main = Make("Main Camera");
         main.tag = "MainCamera";
         main.AddComponent<Camera>();
-        var display = Make("Display Camera", main);
+        GameObject display = Make("Display Camera", main);
         display.tag = "DisplayCamera";
         display.AddComponent<Camera>();
         return display;
@@ -18,32 +18,32 @@ public static partial class Levels
 
     static ButtonController Button(string label, float x, float y)
     {
-        var g = Shown(label, null, x, y, 10);
+        GameObject g = Shown(label, null, x, y, 10);
         g.AddComponent<SphereCollider>().radius = 0.6f;
         Sprite(g, AnimateTiledTexture.PlayMode.PlayAndLoop, "idle: 0", "hover: 1-2");
         Text(label + " Text", g);
-        var b = g.AddComponent<ButtonController>();
+        ButtonController b = g.AddComponent<ButtonController>();
         b.ButtonLabel = label;
         return b;
     }
 
     static GameObject Cursor(GameObject camera)
     {
-        var cursor = Shown("Cursor", camera, 0, 0, 0.5f);
+        GameObject cursor = Shown("Cursor", camera, 0, 0, 0.5f);
         Sprite(cursor, AnimateTiledTexture.PlayMode.PlayAndLoop, "loop: 0-3", "click: 4-7");
         return cursor;
     }
 
     static GameObject PlanetWithAnimation()
     {
-        var planet = Shown("Planet", null, 0, 0, 200);
+        GameObject planet = Shown("Planet", null, 0, 0, 200);
         Animated(planet)["PlanetAnimation"].speed = 1;
         return planet;
     }
 
     static GameObject Backdrop(out FadeObjectInOut fader)
     {
-        var backdrop = Shown("Backdrop", null, 0, 0, 300);
+        GameObject backdrop = Shown("Backdrop", null, 0, 0, 300);
         Animated(backdrop)["BackgroundAnimation"].speed = 1;
         fader = backdrop.AddComponent<FadeObjectInOut>();
         return backdrop;
@@ -51,7 +51,7 @@ public static partial class Levels
 
     static GameObject LensFlareFader()
     {
-        var g = Make("Lens Flare Fader", null, 0, 0, 250);
+        GameObject g = Make("Lens Flare Fader", null, 0, 0, 250);
         g.AddComponent<SphereCollider>();
         return g;
     }
@@ -59,14 +59,14 @@ public static partial class Levels
     static void Intro()
     {
         DisplayCamera();
-        var music = Make("Music");
+        GameObject music = Make("Music");
         music.tag = "Music";
         music.AddComponent<AudioSource>().clip = Sound("Theme");
         music.AddComponent<KeepObject>();
 
-        var intro = Make("Logo Intro");
+        GameObject intro = Make("Logo Intro");
         Animated(intro)["LogoIntro"].speed = 1;
-        var logo = intro.AddComponent<LogoIntro>();
+        LogoIntro logo = intro.AddComponent<LogoIntro>();
         logo.timeScale = 1;
         logo.textObj = Text("Intro Text", intro);
         logo.Planet = PlanetWithAnimation();
@@ -78,7 +78,7 @@ public static partial class Levels
 
         for (int i = 0; i < 2; i++)
         {
-            var ship = Ship("Intro Ship " + i, ShipController.defineFaction.Procyon, ShipController.defineClass.Fighter);
+            ShipController ship = Ship("Intro Ship " + i, ShipController.defineFaction.Procyon, ShipController.defineClass.Fighter);
             ship.transform.position = new Vector3(i * 20 - 10, 0, 160 + i * 30);
             ship.transform.rotation = Quaternion.LookRotation(Vector3.back);
             ship.gameObject.AddComponent<IntroAI>();
@@ -87,8 +87,8 @@ public static partial class Levels
 
     static void MainMenu()
     {
-        var camera = DisplayCamera();
-        var menu = camera.transform.parent.gameObject.AddComponent<MainMenu>();
+        GameObject camera = DisplayCamera();
+        MainMenu menu = camera.transform.parent.gameObject.AddComponent<MainMenu>();
         menu.mainMenuRoot = Make("Main Menu Root");
         menu.Planet = PlanetWithAnimation();
         menu.planetTextures = Arts("Planet", 6).ToArray();
@@ -109,8 +109,8 @@ public static partial class Levels
 
     static void ShipSelect()
     {
-        var camera = DisplayCamera();
-        var select = camera.transform.parent.gameObject.AddComponent<HumanShipSelect>();
+        GameObject camera = DisplayCamera();
+        HumanShipSelect select = camera.transform.parent.gameObject.AddComponent<HumanShipSelect>();
         select.mMCursor = Cursor(camera);
         select.floatingMenu = Make("Floating Menu");
         Animated(Make("Menu Panel", select.floatingMenu))["retract"].speed = 1;
@@ -121,13 +121,13 @@ public static partial class Levels
 
     static void RaceSelect()
     {
-        var camera = DisplayCamera();
+        GameObject camera = DisplayCamera();
         camera.transform.parent.gameObject.AddComponent<RaceSelect>().mMCursor = Cursor(camera);
     }
 
     static void AlienShipSelect()
     {
-        var camera = DisplayCamera();
+        GameObject camera = DisplayCamera();
         camera.transform.parent.gameObject.AddComponent<AlienShipSelect>().mMCursor = Cursor(camera);
     }
 }

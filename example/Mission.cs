@@ -15,17 +15,17 @@ public static partial class Levels
     {
         MissionResources();
 
-        var container = Make("Transform Container");
-        var fighter = AlienFighter("Stralhta", Gun.FtholterGun);
+        GameObject container = Make("Transform Container");
+        GameObject fighter = AlienFighter("Stralhta", Gun.FtholterGun);
         fighter.transform.parent = container.transform;
         fighter.transform.position = new Vector3(0, 20, 600);
         fighter.AddComponent<ThrowAwayAI>();
         Shown("Running Light", fighter, 3, 0, 0).AddComponent<IgnoreParentRotation>();
         CapitalShip(container);
 
-        var manager = Make("Mission Manager");
+        GameObject manager = Make("Mission Manager");
         manager.tag = "MissionManager";
-        var mission = manager.AddComponent<MissionManager>();
+        MissionManager mission = manager.AddComponent<MissionManager>();
         mission.transformsContainer = container.transform;
         mission.humanFighterPrefabs = new List<GameObject> { Engine.Prefab(HumanFighter("Copperhead", Gun.LTAC, 2)) };
         mission.alienFighterPrefabs = new List<GameObject> { Engine.Prefab(AlienFighter("Jurhta", Gun.FtholterGun)), Engine.Prefab(AlienFighter("Eurhti", Gun.GtholtaCannon)) };
@@ -34,11 +34,11 @@ public static partial class Levels
         mission.spawnEnemies = true;
         manager.AddComponent<MusicManager>().layers = new List<AudioClip> { Sound("Calm"), Sound("Tense"), Sound("Battle") };
 
-        var body = PlayerBody();
+        GameObject body = PlayerBody();
         Cockpit(body);
 
         Make("Starfield").AddComponent<ParticleSystem>().gameObject.AddComponent<RotateStarfield>();
-        var stars = Make("Motion Blurred Stars").AddComponent<MotionBlurredStars>();
+        MotionBlurredStars stars = Make("Motion Blurred Stars").AddComponent<MotionBlurredStars>();
         stars.numberOfStars = 20;
         stars.starSizeMin = 0.2f;
         stars.starSizeMax = 0.6f;
@@ -48,34 +48,34 @@ public static partial class Levels
         Make("Star Cubes").AddComponent<BackgroundStatic>();
         Shown("Nebula", null, 0, 0, 900).AddComponent<CameraFacingBillboard>();
         Shown("Planet", null, -400, 0, 900).AddComponent<BillboardBehavior>();
-        var sun = Make("Sun", null, 2000, 500, 4000);
+        GameObject sun = Make("Sun", null, 2000, 500, 4000);
         sun.AddComponent<LensFlare>().brightness = 1.5f;
         sun.AddComponent<FlareFade>();
 
-        var dummy = Shown("Target Dummy", null, 0, 0, 120);
-        var dummyCollider = dummy.AddComponent<SphereCollider>();
+        GameObject dummy = Shown("Target Dummy", null, 0, 0, 120);
+        SphereCollider dummyCollider = dummy.AddComponent<SphereCollider>();
         dummyCollider.radius = 3;
         dummyCollider.isTrigger = true;
-        var target = dummy.AddComponent<TargetControl>();
+        TargetControl target = dummy.AddComponent<TargetControl>();
         target.health = 30;
         target.explosionPrefab = Engine.Prefab(Explosion("Dummy Explosion"));
     }
 
     static GameObject PlayerBody()
     {
-        var body = Make("Player");
+        GameObject body = Make("Player");
         body.layer = Player;
         body.AddComponent<Rigidbody>();
         body.AddComponent<SphereCollider>();
         body.AddComponent<PlayerDamageController>();
-        var main = Make("Main Camera", body);
+        GameObject main = Make("Main Camera", body);
         main.tag = "MainCamera";
         main.AddComponent<Camera>();
-        var display = Make("Display Camera", main);
+        GameObject display = Make("Display Camera", main);
         Shown("Display Plate", Shown("Display Frame", display));
         Make("Flare Camera", main).AddComponent<Camera>();
         Make("Orbit Camera", body, 0, 10, -40).AddComponent<Camera>().enabled = false;
-        var collision = Make("Cockpit Collision", body, 0, 0, 35);
+        GameObject collision = Make("Cockpit Collision", body, 0, 0, 35);
         collision.layer = Player;
         collision.AddComponent<SphereCollider>();
         collision.AddComponent<ColliderDetector>();
@@ -84,14 +84,14 @@ public static partial class Levels
 
     static void Cockpit(GameObject body)
     {
-        var cockpit = Make("Cockpit");
+        GameObject cockpit = Make("Cockpit");
         cockpit.tag = "Cockpit";
         cockpit.AddComponent<AudioSource>().clip = Sound("Engine");
         Make("Cockpit Camera", cockpit).AddComponent<Camera>();
-        var root = Make("Cockpit Root", cockpit, 0, 0, 3.5f);
+        GameObject root = Make("Cockpit Root", cockpit, 0, 0, 3.5f);
         Animated(root).Play("close");
 
-        var c = cockpit.AddComponent<CockpitController>();
+        CockpitController c = cockpit.AddComponent<CockpitController>();
         c.movementRoot = body.transform;
         c.ship = body;
         c.cockpitCollision = body.transform.FindChild("Cockpit Collision");
@@ -110,17 +110,17 @@ public static partial class Levels
         c.shaker = Make("Shaker", cockpit, 0.3f, 0.2f, 0).transform;
         Animated(c.shaker.gameObject).Play("shake");
 
-        var maneuver = Make("Maneuver Reference");
-        var moves = Animated(maneuver);
-        foreach (var clip in new[] { "rollRight", "rollLeft", "fastBrake" }) moves[clip].speed = 1;
+        GameObject maneuver = Make("Maneuver Reference");
+        Animation moves = Animated(maneuver);
+        foreach (string clip in new[] { "rollRight", "rollLeft", "fastBrake" }) moves[clip].speed = 1;
         c.maneuverReference = Engine.Prefab(maneuver);
 
-        var bay = Make("Launchbay");
+        GameObject bay = Make("Launchbay");
         Animated(Shown("Launchbay_01", bay))["launch"].length = 4;
         c.launchbay = Engine.Prefab(bay);
         c.shipVar = Engine.Prefab(PlayerShip()).GetComponent<ShipController>();
 
-        var gauges = new GameObject[17];
+        GameObject[] gauges = new GameObject[17];
         string[] names = { "Throttle", "Fuel", "E Power", "S Power", "G Power", "HUD", "Capacitors", "Reticule",
             "Status", "F Shield", "R Shield", "F Armor", "B Armor", "L Armor", "R Armor" };
         for (int i = 0; i < names.Length; i++) { gauges[i] = Shown(names[i], root); Animated(gauges[i]); }
@@ -131,7 +131,7 @@ public static partial class Levels
         c.movementCursor = Shown("Movement Cursor", root);
         c.shipStatus = Shown("Ship Status", root, 0, -1, 0);
         c.joystick = Shown("Joystick", root);
-        var stick = Sprite(c.joystick, AnimateTiledTexture.PlayMode.ScriptControlled);
+        AnimateTiledTexture stick = Sprite(c.joystick, AnimateTiledTexture.PlayMode.ScriptControlled);
         stick.colCount = stick.rowCount = 7;
         stick.totalCells = 49;
         c.joystickNormal = Art("Joystick");
@@ -145,11 +145,11 @@ public static partial class Levels
         c.flashTextures = Arts("Flash", 3);
         c.flashRoot = Make("Flash Root", root, 0, 0, 1);
 
-        var tarCom = Shown("TarCom", root);
+        GameObject tarCom = Shown("TarCom", root);
         tarCom.tag = "TarComDisplay";
         Animated(tarCom);
         c.tarCom = tarCom;
-        var targets = tarCom.AddComponent<TargetManager>();
+        TargetManager targets = tarCom.AddComponent<TargetManager>();
         targets.id = Text("Target Name", tarCom);
         targets.type = Text("Target Class", tarCom);
         targets.distance = Text("Target Distance", tarCom);
@@ -158,11 +158,11 @@ public static partial class Levels
         targets.targetDisplay = Shown("Target Display", tarCom);
         Sprite(targets.targetDisplay, AnimateTiledTexture.PlayMode.PlayAndLoop, "idle: 0", "cycle: 0-3");
 
-        var radar = Shown("Radar", root, 0, -1.5f, 0);
+        GameObject radar = Shown("Radar", root, 0, -1.5f, 0);
         radar.tag = "RadarDisplay";
         Animated(radar);
         c.radar = radar;
-        var radarManager = radar.AddComponent<RadarManager>();
+        RadarManager radarManager = radar.AddComponent<RadarManager>();
         radarManager.radarMapCenter = Make("Radar Center", radar).transform;
         radarManager.radarBlipParent = Make("Radar Blips", radar).transform;
         radarManager.fighterBlip = Engine.Prefab(Shown("Fighter Blip"));
@@ -170,21 +170,21 @@ public static partial class Levels
         radarManager.capshipBlip = Engine.Prefab(Shown("Capship Blip"));
         radarManager.targetedCapshipBlip = Engine.Prefab(Shown("Targeted Capship Blip"));
 
-        var bracket = Shown("Bracket", root);
+        GameObject bracket = Shown("Bracket", root);
         Animated(bracket);
         bracket.AddComponent<BracketController>();
     }
 
     static ShipController Ship(string name, Faction faction, ShipClass shipClass)
     {
-        var s = Make(name).AddComponent<ShipController>();
+        ShipController s = Make(name).AddComponent<ShipController>();
         s.shipName = name;
         s.shipFaction = faction;
         s.shipClass = shipClass;
         if (shipClass == ShipClass.Fighter)
         {
             Shown("Drive Flare", s.gameObject, 0, 0, -4);
-            var flare = Make("Engine Flare", s.gameObject, 0, 0, -7);
+            GameObject flare = Make("Engine Flare", s.gameObject, 0, 0, -7);
             flare.AddComponent<LensFlare>();
             flare.AddComponent<FlareDistanceScale>().flareBrightness = 2;
             s.flareDrive = new Flare();
@@ -195,7 +195,7 @@ public static partial class Levels
 
     static WeaponController Weapon(ShipController ship, string name, float x, float z, WeaponController.WeaponType type, int sequence)
     {
-        var w = Make(name, ship.gameObject, x, 0, z).AddComponent<WeaponController>();
+        WeaponController w = Make(name, ship.gameObject, x, 0, z).AddComponent<WeaponController>();
         w.weaponType = type;
         w.sequentialNumber = sequence;
         w.fireSFX = Sound(name);
@@ -210,27 +210,27 @@ public static partial class Levels
 
     static GameObject AlienFighter(string name, Gun gun)
     {
-        var s = Ship(name, Faction.Ctholtian, ShipClass.Fighter);
+        ShipController s = Ship(name, Faction.Ctholtian, ShipClass.Fighter);
         Guns(s, gun, 2);
         return s.gameObject;
     }
 
     static GameObject HumanFighter(string name, Gun gun, int guns)
     {
-        var s = Ship(name, Faction.Procyon, ShipClass.Fighter);
+        ShipController s = Ship(name, Faction.Procyon, ShipClass.Fighter);
         Guns(s, gun, guns);
         return s.gameObject;
     }
 
     static void CapitalShip(GameObject container)
     {
-        var s = Ship("Dferhtas", Faction.Ctholtian, ShipClass.Capital);
+        ShipController s = Ship("Dferhtas", Faction.Ctholtian, ShipClass.Capital);
         s.transform.parent = container.transform;
         s.transform.position = new Vector3(600, 100, 1500);
         s.transform.localScale = new Vector3(60, 40, 200);
         s.gameObject.AddComponent<MeshCollider>();
         s.gameObject.AddComponent<Rigidbody>();
-        var turret = Shown("Turret", s.gameObject, 0, 0.6f, 0).AddComponent<TurretController>();
+        TurretController turret = Shown("Turret", s.gameObject, 0, 0.6f, 0).AddComponent<TurretController>();
         turret.turretTextures = Arts("Turret", 2);
         turret.textureUsed = 1;
         turret.barrel = Shown("Barrel", turret.gameObject, 0, 0, 1);
@@ -241,13 +241,13 @@ public static partial class Levels
     /// <summary>The ship the cockpit flies: its guns, missiles and beam.</summary>
     static GameObject PlayerShip()
     {
-        var s = Ship("Copperhead", Faction.Procyon, ShipClass.Fighter);
+        ShipController s = Ship("Copperhead", Faction.Procyon, ShipClass.Fighter);
         s.gameObject.AddComponent<AudioSource>().clip = Sound("Ship Engine");
         Shown("Billboard", s.gameObject);
         s.gunTypeList = new List<string> { "LTAC", "RPC" };
         Weapon(s, "LTAC Left", -3, 3, WeaponController.WeaponType.Gun, 0).gunType = Gun.LTAC;
         Weapon(s, "LTAC Right", 3, 3, WeaponController.WeaponType.Gun, 1).gunType = Gun.LTAC;
-        var rpc = Weapon(s, "RPC", 0, 4, WeaponController.WeaponType.Gun, 2);
+        WeaponController rpc = Weapon(s, "RPC", 0, 4, WeaponController.WeaponType.Gun, 2);
         rpc.gunType = Gun.RPC;
         rpc.transform.localPosition = new Vector3(0, -3, 4);
         Weapon(s, "Phoenix", -3, 0, WeaponController.WeaponType.Missile, 0).missileType = WeaponController.MissileType.Phoenix;
@@ -259,7 +259,7 @@ public static partial class Levels
     /// <summary>The options overlay: the root page and its four pages on one object.</summary>
     static GameObject OptionsOverlay()
     {
-        var menu = Make("Options Menu");
+        GameObject menu = Make("Options Menu");
         menu.AddComponent<OptionsMenu>();
         menu.AddComponent<GraphicsOptionsMenu>();
         menu.AddComponent<SoundOptionsMenu>();
@@ -270,25 +270,25 @@ public static partial class Levels
 
     static GameObject Particles(string name, GameObject parent = null, bool loop = true)
     {
-        var g = Shown(name, parent);
+        GameObject g = Shown(name, parent);
         g.AddComponent<ParticleSystem>().loop = loop;
         return g;
     }
 
     static GameObject Explosion(string name)
     {
-        var g = Particles(name, null, false);
+        GameObject g = Particles(name, null, false);
         g.AddComponent<AutoParticleKill>();
         g.AddComponent<InheritMotion>();
         g.AddComponent<AudioSource>();
-        var audio = g.AddComponent<AudioController>();
+        AudioController audio = g.AddComponent<AudioController>();
         audio.clips = new List<AudioClip> { Sound(name + " 1"), Sound(name + " 2") };
         audio.volume = 1;
         audio.basePitch = 1;
         audio.randomPitch = 0.1f;
-        var light = Make("Light", g);
+        GameObject light = Make("Light", g);
         light.AddComponent<Light>().intensity = 2;
-        var fade = light.AddComponent<LightFadeOff>();
+        LightFadeOff fade = light.AddComponent<LightFadeOff>();
         fade.timeToFade = 2;
         fade.killOff = true;
         light.AddComponent<ExplosionFlare>().flareToUse = new Flare();
@@ -297,10 +297,10 @@ public static partial class Levels
 
     static GameObject Projectile(string name, ProjectileController.ProjectileType type, float velocity, float range, float damage, GameObject hitEffect)
     {
-        var g = Shown(name);
+        GameObject g = Shown(name);
         g.tag = "Weapon";
         g.layer = Weapons;
-        var p = g.AddComponent<ProjectileController>();
+        ProjectileController p = g.AddComponent<ProjectileController>();
         p.projectileType = type;
         p.velocity = velocity;
         p.range = range;
@@ -314,13 +314,13 @@ public static partial class Levels
 
     static void MissionResources()
     {
-        var hit = Engine.Prefab(Particles("Bolt Hit", null, false));
+        GameObject hit = Engine.Prefab(Particles("Bolt Hit", null, false));
         hit.AddComponent<AutoParticleKill>();
-        foreach (var bolt in new[] { "RPC", "LTAC", "Neutron", "Ftholter", "Gtholta", "Asthertas" })
+        foreach (string bolt in new[] { "RPC", "LTAC", "Neutron", "Ftholter", "Gtholta", "Asthertas" })
             Resources.Add("FX/Bolt_" + bolt, Projectile("Bolt_" + bolt, ProjectileController.ProjectileType.Bolt, 500, 1000, 10, hit));
-        foreach (var missile in new[] { "Cyclops", "Phoenix", "Wyvern", "Moljnir" })
+        foreach (string missile in new[] { "Cyclops", "Phoenix", "Wyvern", "Moljnir" })
         {
-            var m = Projectile("Missile_" + missile, ProjectileController.ProjectileType.Missile, 150, 2000, 40, Engine.Prefab(Explosion("Missile Explosion")));
+            GameObject m = Projectile("Missile_" + missile, ProjectileController.ProjectileType.Missile, 150, 2000, 40, Engine.Prefab(Explosion("Missile Explosion")));
             m.GetComponent<ProjectileController>().missileTrail = Engine.Prefab(Particles("Missile Trail"));
             m.GetComponent<ProjectileController>().missileTrail.AddComponent<AutoParticleKill>();
             Particles("EngineFlare", m);
@@ -329,27 +329,27 @@ public static partial class Levels
         Resources.Add("FX/Beam_Asthertas", Beam(hit));
 
         Resources.Add("FX/SpeedBlasts", Particles("SpeedBlasts"));
-        foreach (var icon in new[] { "Neutron", "LTAC", "RPC", "Phoenix", "Cyclops", "Wyvern" })
+        foreach (string icon in new[] { "Neutron", "LTAC", "RPC", "Phoenix", "Cyclops", "Wyvern" })
             Resources.Add("CockpitUI/" + icon + "_Icon", Shown(icon + "_Icon").AddComponent<WeaponDisplayID>().gameObject);
         Resources.Add("CockpitUI/CockpitFlash", Shown("CockpitFlash").AddComponent<FlashFade>().gameObject);
         Resources.Add("Physx/ShipDynamic_01", new PhysicMaterial());
 
-        foreach (var shield in new[] { "HumanShield_Small", "AlienShield_Small", "HumanShield_Capship", "AlienShield_Capship" })
+        foreach (string shield in new[] { "HumanShield_Small", "AlienShield_Small", "HumanShield_Capship", "AlienShield_Capship" })
         {
-            var g = Shown(shield);
+            GameObject g = Shown(shield);
             Sprite(g, AnimateTiledTexture.PlayMode.Play, "hit: 0-3");
             g.AddComponent<ShieldControl>();
             Resources.Add("FX/" + shield, g);
         }
-        var hull = Shown("Hit_Hull");
+        GameObject hull = Shown("Hit_Hull");
         hull.AddComponent<FlashFade>();
         hull.AddComponent<AudioSource>();
         hull.AddComponent<SFXSpawner>().clipToPlay = "HullHit";
         Resources.Add("FX/Hit_Hull", hull);
         Resources.Add("SFX/HullHit", Sound("HullHit"));
-        foreach (var race in new[] { "Human", "Alien" })
+        foreach (string race in new[] { "Human", "Alien" })
         {
-            var sparks = Particles("Deathspin_" + race + "_01");
+            GameObject sparks = Particles("Deathspin_" + race + "_01");
             sparks.AddComponent<AutoParticleKill>();
             Particles("Sparks", sparks);
             Particles("Smoke", sparks);
@@ -361,10 +361,10 @@ public static partial class Levels
 
     static GameObject Beam(GameObject hitEffect)
     {
-        var g = Make("Beam_Asthertas");
+        GameObject g = Make("Beam_Asthertas");
         g.tag = "Weapon";
         g.layer = Weapons;
-        var p = g.AddComponent<ProjectileController>();
+        ProjectileController p = g.AddComponent<ProjectileController>();
         p.projectileType = ProjectileController.ProjectileType.Beam;
         p.range = 300;
         p.damage = 6;
@@ -373,12 +373,12 @@ public static partial class Levels
         // The capsule runs along its object's Y, turned here to the beam's forward. Ships and the
         // dummy read the weapon's tag and ProjectileController off the collider's own object: this
         // one holds the damage and hit effect only, and stays off.
-        var collision = Make("Beam Collision", g);
+        GameObject collision = Make("Beam Collision", g);
         collision.transform.localRotation = Quaternion.Euler(90, 0, 0);
         collision.tag = "Weapon";
         collision.layer = Weapons;
         p.BeamCollision = collision.AddComponent<CapsuleCollider>();
-        var hits = collision.AddComponent<ProjectileController>();
+        ProjectileController hits = collision.AddComponent<ProjectileController>();
         hits.projectileType = ProjectileController.ProjectileType.Special;
         hits.damage = p.damage;
         hits.destroyEffect = hitEffect;

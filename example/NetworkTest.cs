@@ -7,28 +7,28 @@ public static partial class Levels
     static void NetworkTest()
     {
         MissionResources();
-        var flash = Particles("Muzzle_LTAC", null, false);
+        GameObject flash = Particles("Muzzle_LTAC", null, false);
         flash.AddComponent<AutoParticleKill>();
         Resources.Add("FX/Muzzle_LTAC", flash);
         Resources.Add("Network/Player Ship", NetworkShip());
 
-        var camera = Make("Main Camera");
+        GameObject camera = Make("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         camera.AddComponent<AudioListener>();
         camera.AddComponent<SimpleSceneCameraController>();
-        var angles = Make("Scene Camera Angle List");
+        GameObject angles = Make("Scene Camera Angle List");
         Make("Angle 1", angles, 0, 50, -200);
         Make("Angle 2", angles, 200, 20, 0).transform.rotation = Quaternion.Euler(0, -90, 0);
         Make("Angle 3", angles, 0, 200, 0).transform.rotation = Quaternion.Euler(90, 0, 0);
 
-        var console = Make("Console");
+        GameObject console = Make("Console");
         console.AddComponent<GUIText>();
         console.AddComponent<SimpleConsoleController>();
 
-        var missions = Make("Mission Manager").AddComponent<SimpleMissionManager>();
+        SimpleMissionManager missions = Make("Mission Manager").AddComponent<SimpleMissionManager>();
         missions.playerPrefab = (GameObject)Resources.Load("Network/Player Ship");
-        var cockpit = Make("Cockpit");
+        GameObject cockpit = Make("Cockpit");
         cockpit.AddComponent<SimpleCockpitController>();
         Make("Cockpit Light", cockpit);
         Shown("Cockpit Model", cockpit);
@@ -36,10 +36,10 @@ public static partial class Levels
         missions.spawnPointList = new List<Transform> { Make("Spawn 1", null, -40, 0, 0).transform, Make("Spawn 2", null, 40, 0, 0).transform };
         Make("Game Manager").AddComponent<SimpleGameManager>();
 
-        var manager = Make("Network Manager");
-        var menu = manager.AddComponent<SimpleNetworkMenu>();
-        var server = manager.AddComponent<SimpleServer>();
-        var client = manager.AddComponent<SimpleClient>();
+        GameObject manager = Make("Network Manager");
+        SimpleNetworkMenu menu = manager.AddComponent<SimpleNetworkMenu>();
+        SimpleServer server = manager.AddComponent<SimpleServer>();
+        SimpleClient client = manager.AddComponent<SimpleClient>();
         manager.AddComponent<NetworkView>();
         menu.server = server;
         menu.client = client;
@@ -49,9 +49,9 @@ public static partial class Levels
 
     static GameObject NetworkShip()
     {
-        var ship = Make("Network Ship");
+        GameObject ship = Make("Network Ship");
         ship.AddComponent<NetworkView>();
-        var data = ship.AddComponent<SimpleShipData>();
+        SimpleShipData data = ship.AddComponent<SimpleShipData>();
         data.race = SimpleShipData.ShipRace.Human;
         data.throttleSpeed = 2000;
         data.brakeSpeed = 2000;
@@ -60,15 +60,15 @@ public static partial class Levels
         data.frontShield = data.rearShield = 30;
         data.frontArmor = data.rearArmor = 20;
         data.diameter = 10;
-        var body = ship.AddComponent<Rigidbody>();
+        Rigidbody body = ship.AddComponent<Rigidbody>();
         body.useGravity = false;
         body.drag = 1;
         body.angularDrag = 5;
         ship.AddComponent<SphereCollider>().radius = 5;
         Shown("Hull", ship);
-        foreach (var x in new[] { -3f, 3f })
+        foreach (float x in new[] { -3f, 3f })
         {
-            var gun = Make("LTAC", ship, x, 0, 6).AddComponent<SimpleWeaponController>();
+            SimpleWeaponController gun = Make("LTAC", ship, x, 0, 6).AddComponent<SimpleWeaponController>();
             gun.weaponType = SimpleWeaponController.WeaponType.LTAC;
             gun.projectilePrefab = (GameObject)Resources.Load("FX/Bolt_LTAC");
             gun.muzzleFlashPrefab = (GameObject)Resources.Load("FX/Muzzle_LTAC");

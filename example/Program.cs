@@ -13,7 +13,7 @@ public static class Program
     {
         Levels.Register();
         Load(args.Length > 0 ? args[0] : "0");
-        foreach (var command in (args.Length > 1 ? args[1] : "").Split(';'))
+        foreach (string command in (args.Length > 1 ? args[1] : "").Split(';'))
         {
             if (Engine.quit) break;
             Run(command.Trim());
@@ -71,15 +71,15 @@ public static class Program
     /// <summary>A GUI control showing text, or a 3D button named text, clicked through the display camera.</summary>
     static void Click(string text)
     {
-        var control = GUI.shown.FirstOrDefault(c => c.Split(new[] { ' ' }, 3).Last() == text);
+        string control = GUI.shown.FirstOrDefault(c => c.Split(new[] { ' ' }, 3).Last() == text);
         if (control != null)
         {
             GUI.Answer(int.Parse(control.Split(' ')[0].Substring(1)), true);
             Frames(1);
             return;
         }
-        var button = GameObject.Find(text);
-        var display = GameObject.FindGameObjectWithTag("DisplayCamera");
+        GameObject button = GameObject.Find(text);
+        GameObject display = GameObject.FindGameObjectWithTag("DisplayCamera");
         if (button == null || display == null) { Console.WriteLine("nothing to click: " + text); return; }
         Input.mousePosition = display.camera.WorldToScreenPoint(button.collider.bounds.center);
         Frames(1);
@@ -92,13 +92,13 @@ public static class Program
     /// <summary>The level's name, the GUI's controls and every active text.</summary>
     public static string Screen()
     {
-        var lines = new System.Collections.Generic.List<string> { "level: " + Application.loadedLevelName };
+        System.Collections.Generic.List<string> lines = new System.Collections.Generic.List<string> { "level: " + Application.loadedLevelName };
         lines.AddRange(GUI.shown);
-        foreach (var g in Engine.scene.Where(g => !g.destroyed && g.activeInHierarchy))
+        foreach (GameObject g in Engine.scene.Where(g => !g.destroyed && g.activeInHierarchy))
         {
-            var mesh = g.GetComponent<TextMesh>();
+            TextMesh mesh = g.GetComponent<TextMesh>();
             if (mesh != null) lines.Add(g.name + ": " + mesh.text);
-            var gui = g.GetComponent<GUIText>();
+            GUIText gui = g.GetComponent<GUIText>();
             if (gui != null && gui.enabled) lines.Add(g.name + ": " + gui.text);
         }
         return string.Join(Environment.NewLine, lines) + Environment.NewLine;

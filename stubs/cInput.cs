@@ -36,7 +36,7 @@ public static class cInput
     /// <summary>Setting a name again rebinds it in place.</summary>
     public static void SetKey(string name, string primary, string secondary = "")
     {
-        var e = entries.FirstOrDefault(x => x.name == name);
+        Entry e = entries.FirstOrDefault(x => x.name == name);
         if (e == null) entries.Add(e = new Entry { name = name, first = new[] { primary, secondary } });
         e.keys = new[] { primary, secondary };
     }
@@ -60,13 +60,13 @@ public static class cInput
 
     static bool Any(string name, Func<KeyCode, bool> test)
     {
-        var e = Find(name);
+        Entry e = Find(name);
         if (e == null) return false;
-        foreach (var b in e.keys) { KeyCode k; if (Enum.TryParse(b, out k) && test(k)) return true; }
+        foreach (string b in e.keys) { KeyCode k; if (Enum.TryParse(b, out k) && test(k)) return true; }
         return false;
     }
 
-    public static bool GetKey(string name) { var e = Find(name); return e != null && e.keys.Any(b => Value(b) > 0f); }
+    public static bool GetKey(string name) { Entry e = Find(name); return e != null && e.keys.Any(b => Value(b) > 0f); }
     public static bool GetKeyDown(string name) { return Any(name, Input.GetKeyDown); }
     public static bool GetKeyUp(string name) { return Any(name, Input.GetKeyUp); }
     public static bool GetButton(string name) { return GetKey(name); }
@@ -79,7 +79,7 @@ public static class cInput
         string[] pair;
         if (!axes.TryGetValue(name, out pair)) return 0f;
         // A key keeps the axis up on the frame it is released, as cInput's axes ease back to 0.
-        Func<string, float> strength = n => { var e = Find(n); return e == null ? 0f : Math.Max(e.keys.Max(Value), GetKeyUp(n) ? 1f : 0f); };
+        Func<string, float> strength = n => { Entry e = Find(n); return e == null ? 0f : Math.Max(e.keys.Max(Value), GetKeyUp(n) ? 1f : 0f); };
         return strength(pair[1]) - strength(pair[0]);
     }
 
@@ -97,7 +97,7 @@ public static class cInput
 
     public static void ResetInputs()
     {
-        foreach (var e in entries) e.keys = (string[])e.first.Clone();
+        foreach (Entry e in entries) e.keys = (string[])e.first.Clone();
     }
 
     class Scanner : MonoBehaviour

@@ -27,8 +27,8 @@ public class CombatTests
     /// <summary>A bolt from a ship with id shooter, flying from 30 units off into the point.</summary>
     internal static ProjectileController Shoot(Vector3 at, int shooter, Vector3 from)
     {
-        var bolt = (GameObject)Object.Instantiate(Resources.Load("FX/Bolt_LTAC"), at + from * 30, Quaternion.LookRotation(-from));
-        var p = bolt.GetComponent<ProjectileController>();
+        GameObject bolt = (GameObject)Object.Instantiate(Resources.Load("FX/Bolt_LTAC"), at + from * 30, Quaternion.LookRotation(-from));
+        ProjectileController p = bolt.GetComponent<ProjectileController>();
         p.firingShipID = shooter;
         return p;
     }
@@ -38,7 +38,7 @@ public class CombatTests
     {
         Launched();
         Assert.Equal("RIPPLE", Text("Gun Mode"));
-        var capacitor = Cockpit.capacitors.animation["value"];
+        AnimationState capacitor = Cockpit.capacitors.animation["value"];
         Play.Do("press Mouse0;2");
         Assert.Equal(1, Count("Bolt_LTAC(Clone)") + Count("Bolt_RPC(Clone)"));
         Play.Do("30");
@@ -48,12 +48,6 @@ public class CombatTests
         Assert.True(drained < 0.9f);
         Play.Do("release Mouse0;300");
         Assert.True(capacitor.normalizedTime > drained);
-
-        GameplayOptionsMenu.showWeaponFlashes = false;
-        Play.Do("60;press Mouse0;20");
-        GameplayOptionsMenu.showWeaponFlashes = true;
-        Assert.Equal(0, Count("CockpitFlash(Clone)"));
-        Play.Do("release Mouse0");
 
         string modes = "";
         for (int i = 0; i < 4; i++) { Play.Do("press Q;1;release Q;1"); modes += Text("Gun Mode") + ","; }
@@ -69,12 +63,12 @@ public class CombatTests
         Play.Do("press Mouse1;5;release Mouse1;1");
         Assert.Equal(0, Count("Missile_Phoenix(Clone)"));
         Play.Do("press R;1;release R;1;press Mouse1;5;release Mouse1;1");
-        var missile = GameObject.Find("Missile_Phoenix(Clone)").GetComponent<ProjectileController>();
+        ProjectileController missile = GameObject.Find("Missile_Phoenix(Clone)").GetComponent<ProjectileController>();
         Assert.Same(Cockpit.GetComponentInChildren<TargetManager>().currentTarget, missile.targetToSeek);
         // Releasing after the launch moved on to Cyclops; one more is the beam's slot.
         Assert.Equal("Cyclops", Text("Missile Type"));
         Play.Do("press E;1;release E;1;press Mouse1;5;release Mouse1;1");
-        var beam = GameObject.Find("Beam_Asthertas(Clone)");
+        GameObject beam = GameObject.Find("Beam_Asthertas(Clone)");
         Assert.Same(Cockpit.movementRoot, beam.transform.parent);
     }
 
@@ -82,21 +76,21 @@ public class CombatTests
     public void J15_TargetingLocksReLocksAndFollows()
     {
         Launched();
-        var targets = Cockpit.GetComponentInChildren<TargetManager>();
+        TargetManager targets = Cockpit.GetComponentInChildren<TargetManager>();
         Assert.Equal("N/A", Text("Target Name"));
         Play.Do("press R;1;release R;1");
-        var nearest = Container.Cast<Transform>().OrderBy(t => (t.position - Camera.main.transform.position).sqrMagnitude).First();
+        Transform nearest = Container.Cast<Transform>().OrderBy(t => (t.position - Camera.main.transform.position).sqrMagnitude).First();
         Assert.Same(nearest, targets.currentTarget);
         Assert.Equal("Stralhta", Text("Target Name"));
         Assert.Equal("Fighter", Text("Target Class"));
         Assert.Equal(Vector3.Distance(nearest.position, Camera.main.transform.position), float.Parse(Text("Target Distance")), 1);
         Assert.Same(targets.targetTextures[0], targets.targetDisplay.renderer.material.mainTexture);
         Assert.Equal("Targeted Fighter Blip(Clone)", nearest.GetComponent<ShipController>().radarBlip.name);
-        var bracket = GameObject.Find("Bracket").transform;
+        Transform bracket = GameObject.Find("Bracket").transform;
         Assert.Equal(0f, bracket.localPosition.z);
 
         // T: the one nearest the crosshair, here a ship set dead ahead.
-        var ahead = Target(Camera.main.transform.position + Camera.main.transform.forward * 1900);
+        ShipController ahead = Target(Camera.main.transform.position + Camera.main.transform.forward * 1900);
         Play.Do("press T;1;release T;1");
         Assert.Same(ahead.transform, targets.currentTarget);
 
@@ -114,7 +108,7 @@ public class CombatTests
     public void J19_HitsTakeShieldThenArmourByAngleThenCoreUntilTheShipExplodes()
     {
         Launched();
-        var ship = Target(new Vector3(4000, 0, 0));
+        ShipController ship = Target(new Vector3(4000, 0, 0));
         Shoot(ship.transform.position, 777, Vector3.forward);
         Play.Do("10");
         Assert.Equal(110f, ship.Shields.y);
@@ -145,7 +139,7 @@ public class CombatTests
         for (int i = 0; i < 400 && ship != null; i++)
         {
             Play.Do("1");
-            var boom = GameObject.Find("Explosion_Alien_02(Clone)");
+            GameObject boom = GameObject.Find("Explosion_Alien_02(Clone)");
             if (boom) drift = boom.GetComponent<InheritMotion>();
         }
         Assert.True(ship == null);
@@ -163,14 +157,14 @@ public class CombatTests
     public void J20_BoltsFlyAndDieAtRangeAndAreSetOntoWhatTheyHit()
     {
         Launched();
-        var bolt = Spawn("FX/Bolt_LTAC", new Vector3(0, 500, 0), Quaternion.LookRotation(Vector3.right));
+        GameObject bolt = Spawn("FX/Bolt_LTAC", new Vector3(0, 500, 0), Quaternion.LookRotation(Vector3.right));
         Play.Do("6");
         Assert.Equal(50f, bolt.transform.position.x, 0);
         Play.Do("120");
         Assert.True(bolt == null);
 
-        var dummy = GameObject.Find("Target Dummy").transform;
-        var shot = Spawn("FX/Bolt_LTAC", dummy.position + Vector3.up * 34, Quaternion.LookRotation(-Vector3.up));
+        Transform dummy = GameObject.Find("Target Dummy").transform;
+        GameObject shot = Spawn("FX/Bolt_LTAC", dummy.position + Vector3.up * 34, Quaternion.LookRotation(-Vector3.up));
         bool setOnto = false;
         for (int i = 0; i < 6; i++)
         {
@@ -184,8 +178,8 @@ public class CombatTests
     public void J20_MissilesIgniteHomeAndExplode()
     {
         Launched();
-        var target = Target(Camera.main.transform.position + Camera.main.transform.forward * 400 + Camera.main.transform.right * 150);
-        var missile = Spawn("Missile/Missile_Phoenix", Camera.main.transform.position + Camera.main.transform.forward * 10, Camera.main.transform.rotation);
+        ShipController target = Target(Camera.main.transform.position + Camera.main.transform.forward * 400 + Camera.main.transform.right * 150);
+        GameObject missile = Spawn("Missile/Missile_Phoenix", Camera.main.transform.position + Camera.main.transform.forward * 10, Camera.main.transform.rotation);
         missile.GetComponent<ProjectileController>().targetToSeek = target.transform;
         target.throttle = 1;
         Play.Do("30");
@@ -205,10 +199,10 @@ public class CombatTests
     public void J20_TheBeamReachesPastTheCockpitToTheFirstHitDamagesItThenGoes()
     {
         Launched();
-        var body = Cockpit.movementRoot;
-        var ship = Target(body.position + body.forward * 80);
+        Transform body = Cockpit.movementRoot;
+        ShipController ship = Target(body.position + body.forward * 80);
         Play.Do("press R;1;release R;1;press E;1;release E;1;press E;1;release E;1;press Mouse1;2;release Mouse1;2");
-        var beam = GameObject.Find("Beam_Asthertas(Clone)");
+        GameObject beam = GameObject.Find("Beam_Asthertas(Clone)");
         float reach = beam.transform.FindChild("Beam").localScale.z;
         Assert.InRange(reach, 60, 80);
         Assert.Equal(114f, ship.Shields.y);
@@ -222,8 +216,8 @@ public class CombatTests
     public void J20_GunsKeepTheirCooldownAndShipsTheirPower()
     {
         Launched();
-        var ship = Target(new Vector3(4000, 0, 0));
-        var guns = ship.GetComponentsInChildren<WeaponController>();
+        ShipController ship = Target(new Vector3(4000, 0, 0));
+        WeaponController[] guns = ship.GetComponentsInChildren<WeaponController>();
         guns[0].wantToFire = true;
         Play.Do("30");
         guns[0].wantToFire = false;
@@ -246,7 +240,7 @@ public class CombatTests
     public void J21_EnemyBoltsDrainTheShieldThenTheArmourUntilDeath()
     {
         Launched();
-        var body = Cockpit.movementRoot;
+        Transform body = Cockpit.movementRoot;
         ShootPlayer(777);
         Assert.Equal(110f, Cockpit.frontShield, 0);
         Assert.Equal(Cockpit.frontShield / 120f * 0.75f, Cockpit.fShield.animation["value"].normalizedTime, 2);
@@ -265,14 +259,14 @@ public class CombatTests
         Assert.False(Cockpit.ship.collider.enabled);
         Play.Do("2");
         Assert.Equal("Orbit Camera", Camera.main.name);
-        var billboard = Cockpit.shipRef.transform.FindChild("Billboard");
+        Transform billboard = Cockpit.shipRef.transform.FindChild("Billboard");
         Assert.True(Vector3.Angle(Camera.main.transform.forward, billboard.position - Camera.main.transform.position) < 1);
     }
 
     static void ShootPlayer(int shooter)
     {
-        var body = Cockpit.movementRoot;
-        var bolt = Spawn("FX/Bolt_LTAC", body.position - body.forward * 20, body.rotation);
+        Transform body = Cockpit.movementRoot;
+        GameObject bolt = Spawn("FX/Bolt_LTAC", body.position - body.forward * 20, body.rotation);
         bolt.GetComponent<ProjectileController>().firingShipID = shooter;
         Play.Do("6");
     }

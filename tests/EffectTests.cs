@@ -17,16 +17,16 @@ public class EffectTests
         // A missile at the alien that Space sends ahead and T locks.
         Play.Level("CockpitTest");
         Play.Do("400;press Space;1;release Space;1;press T;1;release T;1;press Mouse1;5;release Mouse1;1");
-        var missile = GameObject.Find("Missile_Phoenix(Clone)");
+        GameObject missile = GameObject.Find("Missile_Phoenix(Clone)");
         GameObject trail = null;
         for (int i = 0; i < 900 && missile; i++)
         {
             Play.Do("1");
             trail = trail ?? GameObject.Find("Missile Trail(Clone)");
         }
-        var boom = GameObject.Find("Missile Explosion(Clone)");
-        var shield = GameObject.Find("AlienShield_Small(Clone)");
-        var light = boom.transform.FindChild("Light").GetComponent<Light>();
+        GameObject boom = GameObject.Find("Missile Explosion(Clone)");
+        GameObject shield = GameObject.Find("AlienShield_Small(Clone)");
+        Light light = boom.transform.FindChild("Light").GetComponent<Light>();
         Vector3 hitAt = boom.transform.position;
         Assert.True(trail && shield);
         Assert.Contains(boom.audio.clip, boom.GetComponent<AudioController>().clips);
@@ -38,10 +38,10 @@ public class EffectTests
         Assert.True(!trail && !light && !boom);
 
         // Bolts into a ship until it is destroyed: hull hits, then death sparks that outlast it.
-        var ship = CombatTests.Target(new Vector3(4000, 0, 0));
+        ShipController ship = CombatTests.Target(new Vector3(4000, 0, 0));
         for (int i = 0; i < 12; i++) { CombatTests.Shoot(ship.transform.position, 777, Vector3.forward); Play.Do("10"); }
-        var hull = GameObject.Find("Hit_Hull(Clone)");
-        var sparks = GameObject.Find("Deathspin_Alien_01(Clone)");
+        GameObject hull = GameObject.Find("Hit_Hull(Clone)");
+        GameObject sparks = GameObject.Find("Deathspin_Alien_01(Clone)");
         Assert.True(hull && sparks);
         for (int i = 0; i < 600 && ship; i++) Play.Do("1");
         Assert.True(!ship && !hull && sparks);
@@ -54,16 +54,16 @@ public class EffectTests
     {
         Play.Level("CockpitTest");
         Play.Do("2");
-        var boom = Spawn("FX/Explosion_Human_01", Cam.position + Cam.forward * 100);
+        GameObject boom = Spawn("FX/Explosion_Human_01", Cam.position + Cam.forward * 100);
         Play.Do("4");
-        var flare = boom.transform.FindChild("Light").GetComponent<LensFlare>();
+        LensFlare flare = boom.transform.FindChild("Light").GetComponent<LensFlare>();
         Assert.True(flare.brightness > 2 && flare.brightness < 4.1f);
         Play.Do("70");
         Assert.True(!flare);
 
-        var sun = GameObject.Find("Sun").GetComponent<LensFlare>();
+        LensFlare sun = GameObject.Find("Sun").GetComponent<LensFlare>();
         Assert.Equal(1.5f, sun.brightness);
-        var blocker = new GameObject("Blocker");
+        GameObject blocker = new GameObject("Blocker");
         blocker.AddComponent<SphereCollider>().radius = 5;
         blocker.transform.position = Cam.position + (sun.transform.position - Cam.position).normalized * 60;
         Play.Do("3");
@@ -72,11 +72,11 @@ public class EffectTests
         Play.Do("3");
         Assert.Equal(1.5f, sun.brightness);
 
-        var mission = GameObject.Find("Mission Manager").GetComponent<MissionManager>();
+        MissionManager mission = GameObject.Find("Mission Manager").GetComponent<MissionManager>();
         mission.SpawnShip(MissionManager.ShipType.Copperhead, Cam.position + Cam.forward * 300, Cam.rotation, "", false);
-        var container = GameObject.Find("Transform Container").transform;
-        var ship = container.GetChild(container.GetChildCount() - 1).GetComponent<ShipController>();
-        var engine = ship.GetComponentInChildren<FlareDistanceScale>();
+        Transform container = GameObject.Find("Transform Container").transform;
+        ShipController ship = container.GetChild(container.GetChildCount() - 1).GetComponent<ShipController>();
+        FlareDistanceScale engine = ship.GetComponentInChildren<FlareDistanceScale>();
         ship.throttle = 1;
         Play.Do("30");
         Assert.Equal(1f, engine.flareMultiplier);
@@ -92,8 +92,8 @@ public class EffectTests
     {
         Play.Level("CockpitTest");
         Play.Do("2");
-        var dummy = GameObject.Find("Target Dummy");
-        var target = dummy.GetComponent<TargetControl>();
+        GameObject dummy = GameObject.Find("Target Dummy");
+        TargetControl target = dummy.GetComponent<TargetControl>();
         for (int i = 0; i < 2; i++)
         {
             Spawn("FX/Bolt_LTAC", dummy.transform.position + new Vector3(0, 40, 0)).transform.rotation = Quaternion.LookRotation(-Vector3.up);
@@ -106,8 +106,8 @@ public class EffectTests
         Assert.True(!dummy);
         Assert.NotNull(GameObject.Find("Dummy Explosion(Clone)"));
 
-        var cockpit = GameObject.Find("Cockpit Collision").transform;
-        var rock = new GameObject("Rock");
+        Transform cockpit = GameObject.Find("Cockpit Collision").transform;
+        GameObject rock = new GameObject("Rock");
         rock.AddComponent<SphereCollider>();
         rock.transform.position = cockpit.position + new Vector3(0, 0, 5);
         string log = Play.Output(() => { rock.transform.position = cockpit.position; Play.Do("2"); });

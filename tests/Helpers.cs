@@ -6,6 +6,16 @@ using UnityEngine;
 /// <summary>Starts a level from the start's list and plays commands into it, as a player would.</summary>
 static class Play
 {
+    /// <summary>
+    /// The run and the processes it starts list their hosts in a temp folder of their own, so a
+    /// game hosted by another process on the machine isn't seen.
+    /// </summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void OwnTempFolder()
+    {
+        Environment.SetEnvironmentVariable("TMPDIR", Directory.CreateTempSubdirectory("game-tests").FullName);
+    }
+
     public static void Level(string name)
     {
         Engine.Reset();
@@ -26,14 +36,14 @@ static class Play
 
     public static void Do(string commands)
     {
-        foreach (var c in commands.Split(';')) Program.Run(c.Trim());
+        foreach (string c in commands.Split(';')) Program.Run(c.Trim());
     }
 
     /// <summary>What the game printed while the action ran.</summary>
     public static string Output(Action action)
     {
-        var old = Console.Out;
-        var text = new StringWriter();
+        TextWriter old = Console.Out;
+        StringWriter text = new StringWriter();
         Console.SetOut(text);
         try { action(); } finally { Console.SetOut(old); }
         return text.ToString();
@@ -42,7 +52,7 @@ static class Play
     /// <summary>The number of the nth control showing text, as the screen lists it.</summary>
     public static int Control(string text, int nth = 0)
     {
-        foreach (var line in GUI.shown)
+        foreach (string line in GUI.shown)
         {
             string shown = line.Split(new[] { ' ' }, 3)[2];
             if (shown.EndsWith(" (off)")) shown = shown.Substring(0, shown.Length - 6);

@@ -18,13 +18,13 @@ public class MissionTests
         Assert.Equal(5, GameObject.Find("Radar Blips").transform.GetChildCount());
 
         Play.Do("press Space;1;release Space;1");
-        var alien = Ships.Single(s => s.GetComponent<AlternateAI>() != null);
+        ShipController alien = Ships.Single(s => s.GetComponent<AlternateAI>() != null);
         Assert.Equal(ShipController.defineFaction.Ctholtian, alien.shipFaction);
         Assert.Equal(250f, Vector3.Distance(alien.transform.position, Camera.main.transform.position), 0);
 
         // Six ships: no more than 17, so the calm layer plays and the others stay silent.
         Play.Do("60");
-        var layers = GameObject.Find("Mission Manager").GetComponents<AudioSource>();
+        AudioSource[] layers = GameObject.Find("Mission Manager").GetComponents<AudioSource>();
         Assert.True(layers[0].volume > 0.4f && layers[1].volume == 0 && layers[2].volume == 0);
         // A volume stays within 0..1, so past 18 ships the calm layer is silent two seconds later.
         Play.Do("840");
@@ -34,16 +34,16 @@ public class MissionTests
         Assert.True(layers[0].volume == 0 && layers[1].volume == 1);
 
         Play.Do("press F2;1;release F2;1");
-        var mission = GameObject.Find("Mission Manager").GetComponent<MissionManager>();
+        MissionManager mission = GameObject.Find("Mission Manager").GetComponent<MissionManager>();
         Assert.True(mission.isPaused);
         Assert.NotNull(GameObject.Find("Options Menu(Clone)"));
         // The pause stops the world.
-        var flying = Ships.First(s => s.GetComponent<AlternateAI>() != null).transform;
+        Transform flying = Ships.First(s => s.GetComponent<AlternateAI>() != null).transform;
         Vector3 at = flying.position;
         Play.Do("60");
         Assert.Equal(at, flying.position);
 
-        foreach (var f in Directory.GetFiles(".", "screenshot*.png")) File.Delete(f);
+        foreach (string f in Directory.GetFiles(".", "screenshot*.png")) File.Delete(f);
         Play.Do("press F4;1;release F4;1");
         Assert.Single(Directory.GetFiles(".", "screenshot*.png"));
         Play.Do("press Escape;1");
@@ -77,7 +77,7 @@ public class FlightTests
         Play.Do("280");
         Assert.Null(GameObject.Find("Launchbay_01"));
         Assert.Equal(300, Speed("SET"));
-        var body = GameObject.Find("Player").transform;
+        Transform body = GameObject.Find("Player").transform;
         float z = body.position.z;
 
         Play.Do("press W;20");
@@ -99,7 +99,7 @@ public class FlightTests
         Assert.True(Cockpit.fuel.animation["value"].normalizedTime < 1);
 
         // Roll Right tapped twice: the release is seen through the Roll axis and the quick roll plays.
-        var roll = GameObject.Find("Maneuver Reference(Clone)").animation["rollRight"];
+        AnimationState roll = GameObject.Find("Maneuver Reference(Clone)").animation["rollRight"];
         Play.Do("press D;4;release D;4;press D;2;release D");
         Assert.True(roll.enabled);
     }
@@ -128,12 +128,12 @@ public class ShipTests
     {
         Play.Level("CockpitTest");
         Play.Do("2");
-        var blips = GameObject.Find("Radar Blips").transform;
+        Transform blips = GameObject.Find("Radar Blips").transform;
         Assert.Equal(5, blips.GetChildCount());
-        var capital = Ship("Dferhtas");
-        var blip = blips.Cast<Transform>().Select(t => t.GetComponent<RadarBlipController>()).Single(b => b.ship == capital.gameObject);
+        ShipController capital = Ship("Dferhtas");
+        RadarBlipController blip = blips.Cast<Transform>().Select(t => t.GetComponent<RadarBlipController>()).Single(b => b.ship == capital.gameObject);
         Assert.Equal("Capship Blip(Clone)", blip.name);
-        var center = GameObject.Find("Radar Center").transform.position;
+        Vector3 center = GameObject.Find("Radar Center").transform.position;
         Vector3 toShip = (capital.transform.position - Camera.main.transform.position).normalized;
         Assert.Equal(center.x + Vector3.Dot(toShip, Camera.main.transform.right) * 0.33f, blip.transform.position.x, 3);
         Assert.True(blip.transform.position.x > center.x && blip.transform.position.y > center.y);
@@ -141,7 +141,7 @@ public class ShipTests
         Assert.Equal(0.5f + (1 - far) * 1.5f, blip.transform.localScale.x, 3);
         Color alien = blip.renderer.material.colors["_Color"];
         Assert.True(alien.r > alien.b);
-        var friendly = blips.Cast<Transform>().Select(t => t.GetComponent<RadarBlipController>()).First(b => b.ship.name == "Copperhead(Clone)");
+        RadarBlipController friendly = blips.Cast<Transform>().Select(t => t.GetComponent<RadarBlipController>()).First(b => b.ship.name == "Copperhead(Clone)");
         Color human = friendly.renderer.material.colors["_Color"];
         Assert.True(human.b > human.r);
 
@@ -155,15 +155,15 @@ public class ShipTests
     {
         Play.Level("CockpitTest");
         Play.Do("2");
-        var player = Camera.main.transform;
-        var stralhta = Ship("Stralhta");
+        Transform player = Camera.main.transform;
+        ShipController stralhta = Ship("Stralhta");
         Assert.True(Vector3.Distance(stralhta.destination, player.position) < 12);
         Assert.True(stralhta.afterBurn);
-        foreach (var friend in Container.Cast<Transform>().Where(t => t.GetComponent<AlternateFriendlyAI>()))
+        foreach (Transform friend in Container.Cast<Transform>().Where(t => t.GetComponent<AlternateFriendlyAI>()))
             Assert.Equal(stralhta.transform.position, friend.GetComponent<ShipController>().destination);
 
         Play.Do("press Space;1;release Space;1");
-        var alien = Container.Cast<Transform>().Single(t => t.GetComponent<AlternateAI>()).GetComponent<ShipController>();
+        ShipController alien = Container.Cast<Transform>().Single(t => t.GetComponent<AlternateAI>()).GetComponent<ShipController>();
         Assert.True(alien.overRide);
         Assert.Equal(player.position + player.forward * 35, alien.destination);
         alien.transform.position = player.position + player.forward * 300;
@@ -181,7 +181,7 @@ public class ShipTests
         Play.Level("CockpitTest");
         Play.Do("1");
         Mission.SpawnShip(MissionManager.ShipType.Copperhead, new Vector3(5000, 0, 0), Quaternion.identity, "", false);
-        var ship = Container.GetChild(Container.GetChildCount() - 1).GetComponent<ShipController>();
+        ShipController ship = Container.GetChild(Container.GetChildCount() - 1).GetComponent<ShipController>();
         ship.throttle = 1;
         Play.Do("120");
         float cruise = ship.rigidbody.velocity.magnitude;
@@ -196,7 +196,7 @@ public class ShipTests
         Play.Do("60");
         Assert.True(Vector3.Angle(ship.transform.forward, ship.destination - ship.transform.position) < before - 5);
 
-        var guns = ship.GetComponentsInChildren<WeaponController>();
+        WeaponController[] guns = ship.GetComponentsInChildren<WeaponController>();
         float power = ship.powerLevel;
         ship.FireGuns(600, 0);
         Assert.Equal(power, ship.powerLevel);
@@ -216,19 +216,19 @@ public class BackgroundTests
     {
         Play.Level("CockpitTest");
         Play.Do("500;axis Mouse X 1;30;axis Mouse X 0;5");
-        var cam = Camera.main.transform;
+        Transform cam = Camera.main.transform;
         Assert.Equal(cam.position, GameObject.Find("Star Cubes").transform.position);
-        var starfield = GameObject.Find("Starfield");
+        GameObject starfield = GameObject.Find("Starfield");
         Assert.Equal(cam.position, starfield.transform.position);
         Assert.Equal(100, starfield.GetComponent<ParticleSystem>().particles.Length);
-        var stars = GameObject.Find("Motion Blurred Stars").transform;
+        Transform stars = GameObject.Find("Motion Blurred Stars").transform;
         Assert.Equal(20, stars.GetChildCount());
         Assert.Equal(cam.position, stars.position);
         Assert.True(Vector3.Angle(GameObject.Find("Nebula").transform.forward, -cam.forward) < 0.1f);
-        var planet = GameObject.Find("Planet").transform;
+        Transform planet = GameObject.Find("Planet").transform;
         Assert.True(Vector3.Angle(planet.forward, cam.position - planet.position) < 0.1f);
-        var light = GameObject.Find("Running Light").transform;
-        var ship = light.parent;
+        Transform light = GameObject.Find("Running Light").transform;
+        Transform ship = light.parent;
         Assert.Equal(ship.position + new Vector3(3, 0, 0), light.position);
         Assert.True(Vector3.Angle(ship.right, Vector3.right) > 1);
     }
@@ -238,10 +238,10 @@ public class BackgroundTests
     {
         Play.Level("CockpitTest");
         Play.Do("60");
-        var glow = GameObject.Find("Engine Glow").renderer.material;
+        Material glow = GameObject.Find("Engine Glow").renderer.material;
         Assert.Equal(Time.timeSinceLevelLoad * 0.8f, glow.GetTextureOffset("_MainTex").y, 3);
         Assert.Equal(3100, GameObject.Find("Hull Lights").renderer.material.renderQueue);
-        var turret = GameObject.Find("Turret").GetComponent<TurretController>();
+        TurretController turret = GameObject.Find("Turret").GetComponent<TurretController>();
         Assert.Same(turret.turretTextures[1], turret.renderer.material.mainTexture);
         Assert.Same(turret.turretTextures[1], GameObject.Find("Barrel").renderer.material.mainTexture);
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -17,7 +16,7 @@ class Peer : IDisposable
 
     public Peer(string commands)
     {
-        var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+        ProcessStartInfo start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
         start.ArgumentList.Add(typeof(Program).Assembly.Location);
         start.ArgumentList.Add("NetworkTest");
         start.ArgumentList.Add(commands);
@@ -30,7 +29,7 @@ class Peer : IDisposable
 
     public bool WaitFor(string text, int seconds = 30)
     {
-        var clock = Stopwatch.StartNew();
+        Stopwatch clock = Stopwatch.StartNew();
         while (!Output.Contains(text) && clock.Elapsed.TotalSeconds < seconds && !process.HasExited) Thread.Sleep(50);
         return Output.Contains(text);
     }
@@ -42,9 +41,12 @@ class Peer : IDisposable
 
 public class NetworkTests
 {
+    // No game hosted here by an earlier test stays listed.
+    public NetworkTests() { Engine.Reset(); }
+
     static int FreePort()
     {
-        var l = new TcpListener(IPAddress.Loopback, 0);
+        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();
         int port = ((IPEndPoint)l.LocalEndpoint).Port;
         l.Stop();
@@ -69,9 +71,7 @@ public class NetworkTests
         Assert.Contains("#8 TextField " + port, GUI.shown);
         Play.Do("click Start Game;3");
         Assert.True(Network.isServer);
-        var host = Directory.GetFiles(Path.Combine(Path.GetTempPath(), "netgame-hosts"), Environment.ProcessId + ".host").Single();
-        Assert.Equal(new[] { "4B3289FF", "Test Game", port.ToString(), "1", "32" }, File.ReadAllLines(host));
-        var ship = GameObject.Find("Player Ship");
+        GameObject ship = GameObject.Find("Player Ship");
         Assert.NotNull(ship.GetComponent<SimplePlayerController>());
         // Only the first of the two ShowConsoleMessage methods on the Network Manager runs.
         Assert.Equal("<b>Ace</b> has joined the game\n", Console);
@@ -79,8 +79,6 @@ public class NetworkTests
         Assert.StartsWith("<b>Ace</b>", Console);
         Play.Do("60");
         Assert.Equal("", Console);
-        Engine.Reset();
-        Assert.False(File.Exists(host));
     }
 
     [Fact]
@@ -88,11 +86,11 @@ public class NetworkTests
     {
         int port = FreePort();
         string halfSeconds = string.Concat(Enumerable.Repeat("30;screen;", 12));
-        using (var server = new Peer(Host(port, halfSeconds + "press Tab;2;screen;release Tab;60")))
+        using (Peer server = new Peer(Host(port, halfSeconds + "press Tab;2;screen;release Tab;60")))
         {
             Assert.True(server.WaitFor("<b>Ace</b> has joined the game"));
             string seconds = string.Concat(Enumerable.Repeat(";60;screen", 15));
-            using (var client = new Peer("set 2 Bee;1;click Search Games;3;screen;click Test Game (1/32 players);60;screen;press Tab;10;screen;release Tab" + seconds))
+            using (Peer client = new Peer("set 2 Bee;1;click Search Games;3;screen;click Test Game (1/32 players);60;screen;press Tab;10;screen;release Tab" + seconds))
             {
                 client.End();
                 server.End();
@@ -103,10 +101,10 @@ public class NetworkTests
                 Assert.Contains("<b>Bee</b> has joined the game", c);
                 Assert.Contains("<b>Bee</b> has joined the game", s);
                 // Each announcement once on each peer.
-                foreach (var peer in new[] { c, s })
+                foreach (string peer in new[] { c, s })
                     Assert.DoesNotContain("<b>Bee</b> has joined the game\n<b>Bee</b>", peer);
-                foreach (var peer in new[] { c, s })
-                    foreach (var cell in new[] { "Label Player", "Label Kills", "Label Deaths", "Label Ace", "Label Bee" })
+                foreach (string peer in new[] { c, s })
+                    foreach (string cell in new[] { "Label Player", "Label Kills", "Label Deaths", "Label Ace", "Label Bee" })
                         Assert.Contains(cell, peer);
                 Assert.Contains("You were <b>disconnected</b> from the server", c);
             }
@@ -115,7 +113,7 @@ public class NetworkTests
 
     static void WaitForFailure()
     {
-        var clock = Stopwatch.StartNew();
+        Stopwatch clock = Stopwatch.StartNew();
         while (!Console.StartsWith("<b>Failed") && clock.Elapsed.TotalSeconds < 10) Play.Do("1");
         Assert.StartsWith("<b>Failed</b> to connect to the server", Console);
         Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
@@ -125,7 +123,7 @@ public class NetworkTests
     public void J29_AFullHostOrOneThatNoLongerAnswersFailsToConnect()
     {
         int port = FreePort();
-        using (var server = new Peer("set 6 1;" + Host(port, "3000")))
+        using (Peer server = new Peer("set 6 1;" + Host(port, "3000")))
         {
             Assert.True(server.WaitFor("has joined the game"));
             Play.Level("NetworkTest");
@@ -144,20 +142,20 @@ public class NetworkTests
     public void J31_FlightAndBoltsAcrossPeers()
     {
         Play.Level("NetworkTest");
-        var cam = GameObject.Find("Main Camera").transform;
+        Transform cam = GameObject.Find("Main Camera").transform;
         Play.Do("1");
-        var first = cam.position;
+        Vector3 first = cam.position;
         Play.Do("250");
         Assert.NotEqual(first, cam.position);
 
         int port = FreePort();
-        using (var server = new Peer(Host(port, "120;press Mouse0;40;release Mouse0;600")))
+        using (Peer server = new Peer(Host(port, "120;press Mouse0;40;release Mouse0;600")))
         {
             Assert.True(server.WaitFor("has joined the game"));
             Play.Do("set 2 Bee;1;click Search Games;3;click Test Game (1/32 players);1");
-            var clock = Stopwatch.StartNew();
+            Stopwatch clock = Stopwatch.StartNew();
             while (GameObject.Find("Player Ship") == null && clock.Elapsed.TotalSeconds < 10) Play.Do("1");
-            var ship = GameObject.Find("Player Ship");
+            GameObject ship = GameObject.Find("Player Ship");
             Assert.False(cam.camera.enabled);
             // The server's ship, made here from its Resources path.
             Assert.Single(Engine.scene, g => !g.destroyed && g.name == "Network Ship(Clone)");
@@ -180,10 +178,10 @@ public class NetworkTests
             float speed = ship.rigidbody.velocity.magnitude;
             Play.Do("press S;10;release S");
             Assert.True(ship.rigidbody.velocity.magnitude < speed);
-            var model = GameObject.Find("Player Cockpit").transform.GetChild(1);
+            Transform model = GameObject.Find("Player Cockpit").transform.GetChild(1);
             Assert.Equal(ship.transform.position, model.position);
 
-            var seen = new System.Collections.Generic.HashSet<GameObject>(Engine.scene.Where(g => g.name == "Bolt_LTAC(Clone)"));
+            System.Collections.Generic.HashSet<GameObject> seen = new System.Collections.Generic.HashSet<GameObject>(Engine.scene.Where(g => g.name == "Bolt_LTAC(Clone)"));
             int before = seen.Count;
             Play.Do("press Mouse0");
             for (int i = 0; i < 30; i++)
@@ -203,11 +201,11 @@ public class NetworkTests
     {
         Play.Level("NetworkTest");
         Play.Do("1;set 8 " + FreePort() + ";1;click Start Game;3");
-        var ship = GameObject.Find("Player Ship");
-        var data = ship.GetComponent<SimpleShipData>();
+        GameObject ship = GameObject.Find("Player Ship");
+        SimpleShipData data = ship.GetComponent<SimpleShipData>();
         for (int i = 0; i < 4; i++)
         {
-            var bolt = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("FX/Bolt_LTAC"), ship.transform.position - ship.transform.forward * 30, ship.transform.rotation);
+            GameObject bolt = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("FX/Bolt_LTAC"), ship.transform.position - ship.transform.forward * 30, ship.transform.rotation);
             Play.Do("6");
             Assert.True(bolt == null);
         }

@@ -25,7 +25,7 @@ public class OptionsTests
         OpenInMenu();
         Assert.Equal(new[] { "#1 Button Graphics", "#2 Button Sound", "#3 Button Gameplay", "#4 Button Controls", "#5 Button Done" }, GUI.shown);
         Assert.True(Screen.showCursor);
-        foreach (var page in new[] { "Graphics", "Sound", "Gameplay", "Controls" })
+        foreach (string page in new[] { "Graphics", "Sound", "Gameplay", "Controls" })
         {
             Play.Do("click " + page + ";1");
             Assert.False(Shows("Done"));
@@ -40,7 +40,7 @@ public class OptionsTests
     [Fact]
     public void J7_InTheMissionTheOverlayPausesAndItsKeysUnpauseOrQuit()
     {
-        var mission = OpenInMission();
+        MissionManager mission = OpenInMission();
         Assert.True(mission.isPaused);
         Assert.False(Screen.lockCursor);
         Play.Do("click Done;1");
@@ -140,7 +140,7 @@ public class OptionsTests
         Assert.False(GameplayOptionsMenu.cockpitShake);
         Play.Do("click Back;1;click Done;1");
 
-        var root = GameObject.Find("Cockpit Root").transform;
+        Transform root = GameObject.Find("Cockpit Root").transform;
         Play.Do("press Mouse0;30");
         Assert.Equal(0, Engine.scene.Count(g => !g.destroyed && g.name == "CockpitFlash(Clone)"));
         Assert.Equal(0f, root.localPosition.x, 3);

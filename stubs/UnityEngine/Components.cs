@@ -111,8 +111,8 @@ namespace UnityEngine
         // Stops the other clips; a clip already playing goes on from where it is.
         public bool Play(string clip)
         {
-            var s = this[clip];
-            foreach (var other in states.Values) if (other != s) other.enabled = false;
+            AnimationState s = this[clip];
+            foreach (AnimationState other in states.Values) if (other != s) other.enabled = false;
             s.enabled = true;
             return true;
         }
@@ -120,7 +120,7 @@ namespace UnityEngine
         internal override void Tick(float dt)
         {
             if (!enabled) return;
-            foreach (var s in states.Values.Where(s => s.enabled))
+            foreach (AnimationState s in states.Values.Where(s => s.enabled))
             {
                 s.normalizedTime += dt * s.speed / s.length;
                 // A clip played once stops at its end and goes back to its start.
@@ -227,7 +227,7 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 p)
         {
             float nx = p.x / Screen.width * 2 - 1, ny = p.y / Screen.height * 2 - 1;
-            var dir = new Vector3(nx * TanHalf * Aspect, ny * TanHalf, 1);
+            Vector3 dir = new Vector3(nx * TanHalf * Aspect, ny * TanHalf, 1);
             return new Ray(transform.position, transform.rotation * dir);
         }
 

@@ -82,7 +82,7 @@ namespace UnityEngine
             {
                 try
                 {
-                    using (var http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) })
+                    using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) })
                         return await http.GetStringAsync(url);
                 }
                 catch (Exception) { return ""; }

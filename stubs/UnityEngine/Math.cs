@@ -154,7 +154,7 @@ namespace UnityEngine
         float[] M { get { if (m == null) m = new float[16]; return m; } }
         public static Matrix4x4 identity
         {
-            get { var r = new Matrix4x4(); r[0, 0] = r[1, 1] = r[2, 2] = r[3, 3] = 1; return r; }
+            get { Matrix4x4 r = new Matrix4x4(); r[0, 0] = r[1, 1] = r[2, 2] = r[3, 3] = 1; return r; }
         }
         internal float this[int row, int column]
         {
@@ -257,7 +257,7 @@ namespace UnityEngine
             {
                 while (true)
                 {
-                    var v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
+                    Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
                     if (v.sqrMagnitude <= 1f) return v;
                 }
             }
@@ -268,7 +268,7 @@ namespace UnityEngine
             {
                 while (true)
                 {
-                    var v = insideUnitSphere;
+                    Vector3 v = insideUnitSphere;
                     if (v.sqrMagnitude > 1e-4f) return v.normalized;
                 }
             }

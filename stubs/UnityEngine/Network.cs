@@ -90,10 +90,10 @@ namespace UnityEngine
             peerType = NetworkPeerType.Server;
             self = 0;
             nextPeer = 1;
-            var server = listener;
+            TcpListener server = listener;
             new Thread(() =>
             {
-                try { while (true) { var s = server.AcceptTcpClient(); inbox.Enqueue(() => Accept(s)); } }
+                try { while (true) { TcpClient s = server.AcceptTcpClient(); inbox.Enqueue(() => Accept(s)); } }
                 catch (Exception) { }
             }) { IsBackground = true }.Start();
             inbox.Enqueue(() => Broadcast("OnServerInitialized"));
@@ -103,9 +103,9 @@ namespace UnityEngine
         static void Accept(TcpClient socket)
         {
             if (peers.Count >= limit - 1) { socket.Close(); return; }
-            var peer = Open(socket, nextPeer++);
+            Peer peer = Open(socket, nextPeer++);
             peer.Send("hello\t" + peer.id);
-            foreach (var line in instantiated) peer.Send(line);
+            foreach (string line in instantiated) peer.Send(line);
             MasterServer.Write();
         }
 
@@ -116,7 +116,7 @@ namespace UnityEngine
             {
                 try
                 {
-                    var s = new TcpClient();
+                    TcpClient s = new TcpClient();
                     s.Connect(IPAddress.Loopback, host.port);
                     inbox.Enqueue(() => Open(s, 0));
                 }
@@ -129,15 +129,15 @@ namespace UnityEngine
 
         static Peer Open(TcpClient socket, int id)
         {
-            var peer = new Peer { id = id, socket = socket, writer = new StreamWriter(socket.GetStream()) { AutoFlush = true } };
+            Peer peer = new Peer { id = id, socket = socket, writer = new StreamWriter(socket.GetStream()) { AutoFlush = true } };
             peers.Add(peer);
             new Thread(() =>
             {
                 try
                 {
-                    var reader = new StreamReader(socket.GetStream());
+                    StreamReader reader = new StreamReader(socket.GetStream());
                     string line;
-                    while ((line = reader.ReadLine()) != null) { var l = line; inbox.Enqueue(() => Receive(peer, l)); }
+                    while ((line = reader.ReadLine()) != null) { string l = line; inbox.Enqueue(() => Receive(peer, l)); }
                 }
                 catch (Exception) { }
                 inbox.Enqueue(() => Lost(peer));
@@ -158,7 +158,7 @@ namespace UnityEngine
 
         static void Broadcast(string message, params object[] args)
         {
-            foreach (var g in Engine.scene.ToList()) Engine.SendToObject(g, message, args);
+            foreach (GameObject g in Engine.scene.ToList()) Engine.SendToObject(g, message, args);
         }
 
         /// <summary>Once a frame: what arrived, then the position of this peer's own copies.</summary>
@@ -168,7 +168,7 @@ namespace UnityEngine
             while (inbox.TryDequeue(out a)) a();
             MasterServer.Deliver();
             if (peers.Count == 0) return;
-            foreach (var view in Views().Where(v => v.owner == self && v.owner >= 0))
+            foreach (NetworkView view in Views().Where(v => v.owner == self && v.owner >= 0))
                 Send(null, "pos\t" + view.viewID + "\t" + Vec(view.transform.position) + "\t" + Rot(view.transform.rotation));
         }
 
@@ -180,18 +180,18 @@ namespace UnityEngine
         internal static void NumberSceneViews()
         {
             int n = 1;
-            foreach (var v in Views()) v.viewID = n++;
+            foreach (NetworkView v in Views()) v.viewID = n++;
         }
 
         // To every peer but the one it came from.
         static void Send(Peer from, string line)
         {
-            foreach (var p in peers.ToList()) if (p != from) p.Send(line);
+            foreach (Peer p in peers.ToList()) if (p != from) p.Send(line);
         }
 
         static void Receive(Peer from, string line)
         {
-            var f = line.Split('\t');
+            string[] f = line.Split('\t');
             if (f[0] == "hello")
             {
                 self = int.Parse(f[1]);
@@ -207,7 +207,7 @@ namespace UnityEngine
             else if (f[0] == "pos")
             {
                 if (isServer) Send(from, line);
-                var view = Views().FirstOrDefault(v => v.viewID == int.Parse(f[1]));
+                NetworkView view = Views().FirstOrDefault(v => v.viewID == int.Parse(f[1]));
                 if (view != null) { view.transform.position = ParseVec(f[2]); view.transform.rotation = ParseRot(f[3]); }
             }
         }
@@ -220,20 +220,20 @@ namespace UnityEngine
             string line = "rpc\t" + sender + "\t" + viewID + "\t" + name + "\t" + route + string.Concat(args.Select(a => "\t" + Uri.EscapeDataString(a)));
             if (isClient && from == null && !(toServer && isServer) && route != "P" + self) Send(null, line);
             else if (isServer && !toServer)
-                foreach (var p in peers.Where(p => p != from && (route[0] != 'P' || route == "P" + p.id))) p.Send(line);
+                foreach (Peer p in peers.Where(p => p != from && (route[0] != 'P' || route == "P" + p.id))) p.Send(line);
             if (here) Deliver(viewID, name, args, sender);
         }
 
         // Runs the first [RPC] method of that name on the view's object, as the engine does.
         static void Deliver(int viewID, string name, string[] args, int sender)
         {
-            var view = Views().FirstOrDefault(v => v.viewID == viewID);
+            NetworkView view = Views().FirstOrDefault(v => v.viewID == viewID);
             if (view == null) return;
-            foreach (var b in view.gameObject.components.OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour b in view.gameObject.components.OfType<MonoBehaviour>().ToList())
             {
-                var m = Engine.Method(b.GetType(), name);
+                System.Reflection.MethodInfo m = Engine.Method(b.GetType(), name);
                 if (m == null || !m.IsDefined(typeof(RPC), false)) continue;
-                var call = args.Cast<object>().Concat(new object[] { new NetworkMessageInfo { sender = new NetworkPlayer { id = sender } } })
+                object[] call = args.Cast<object>().Concat(new object[] { new NetworkMessageInfo { sender = new NetworkPlayer { id = sender } } })
                     .Take(m.GetParameters().Length).ToArray();
                 try { m.Invoke(b, call); }
                 catch (System.Reflection.TargetInvocationException e) { Console.WriteLine("Exception in " + name + ": " + e.InnerException); }
@@ -254,20 +254,20 @@ namespace UnityEngine
 
         static GameObject Make(int owner, string path, int first, Vector3 position, Quaternion rotation)
         {
-            var copy = (GameObject)Object.Instantiate(Resources.Load(path), position, rotation);
-            foreach (var v in copy.GetComponentsInChildren<NetworkView>()) { v.viewID = first++; v.owner = owner; }
+            GameObject copy = (GameObject)Object.Instantiate(Resources.Load(path), position, rotation);
+            foreach (NetworkView v in copy.GetComponentsInChildren<NetworkView>()) { v.viewID = first++; v.owner = owner; }
             return copy;
         }
 
         static string Vec(Vector3 v) { return string.Join(",", new[] { v.x, v.y, v.z }.Select(x => x.ToString("R", CultureInfo.InvariantCulture))); }
         static string Rot(Quaternion q) { return string.Join(",", new[] { q.x, q.y, q.z, q.w }.Select(x => x.ToString("R", CultureInfo.InvariantCulture))); }
         static float[] Floats(string s) { return s.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray(); }
-        static Vector3 ParseVec(string s) { var f = Floats(s); return new Vector3(f[0], f[1], f[2]); }
-        static Quaternion ParseRot(string s) { var f = Floats(s); return new Quaternion(f[0], f[1], f[2], f[3]); }
+        static Vector3 ParseVec(string s) { float[] f = Floats(s); return new Vector3(f[0], f[1], f[2]); }
+        static Quaternion ParseRot(string s) { float[] f = Floats(s); return new Quaternion(f[0], f[1], f[2], f[3]); }
 
         internal static void Reset()
         {
-            foreach (var p in peers) p.socket.Close();
+            foreach (Peer p in peers) p.socket.Close();
             peers.Clear();
             if (listener != null) listener.Stop();
             listener = null;
@@ -313,13 +313,13 @@ namespace UnityEngine
 
         public static void RequestHostList(string gameTypeName)
         {
-            var hosts = new List<HostData>();
-            foreach (var file in Directory.Exists(folder) ? Directory.GetFiles(folder, "*.host") : new string[0])
+            List<HostData> hosts = new List<HostData>();
+            foreach (string file in Directory.Exists(folder) ? Directory.GetFiles(folder, "*.host") : new string[0])
             {
                 try
                 {
                     System.Diagnostics.Process.GetProcessById(int.Parse(Path.GetFileNameWithoutExtension(file)));
-                    var l = System.IO.File.ReadAllLines(file);
+                    string[] l = System.IO.File.ReadAllLines(file);
                     if (l[0] == gameTypeName)
                         hosts.Add(new HostData { gameName = l[1], port = int.Parse(l[2]), connectedPlayers = int.Parse(l[3]), playerLimit = int.Parse(l[4]) });
                 }
@@ -334,7 +334,7 @@ namespace UnityEngine
         {
             if (!pending) return;
             pending = false;
-            foreach (var g in Engine.scene.ToList()) Engine.SendToObject(g, "OnMasterServerEvent", MasterServerEvent.HostListReceived);
+            foreach (GameObject g in Engine.scene.ToList()) Engine.SendToObject(g, "OnMasterServerEvent", MasterServerEvent.HostListReceived);
         }
 
         public static HostData[] PollHostList() { return received ?? new HostData[0]; }

@@ -33,7 +33,7 @@ namespace UnityEngine
         public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.toDestroy.Add(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
-            var go = target as GameObject ?? ((Component)target).gameObject;
+            GameObject go = target as GameObject ?? ((Component)target).gameObject;
             go.transform.root.gameObject.kept = true;
         }
     }
@@ -70,7 +70,7 @@ namespace UnityEngine
 
         internal Component AttachNew(Type t)
         {
-            var c = (Component)Activator.CreateInstance(t, true);
+            Component c = (Component)Activator.CreateInstance(t, true);
             c.gameObject = this;
             Engine.SerializerDefaults(c);
             components.Add(c);
@@ -79,7 +79,7 @@ namespace UnityEngine
 
         internal Component AddComponent(Type t)
         {
-            var c = AttachNew(t);
+            Component c = AttachNew(t);
             if (!prefab) Engine.Wake(c);
             return c;
         }
@@ -101,8 +101,8 @@ namespace UnityEngine
         internal IEnumerable<GameObject> Tree()
         {
             yield return this;
-            foreach (var child in transform.children.ToList())
-                foreach (var g in child.gameObject.Tree()) yield return g;
+            foreach (Transform child in transform.children.ToList())
+                foreach (GameObject g in child.gameObject.Tree()) yield return g;
         }
         public T GetComponentInChildren<T>() where T : Component
         {
@@ -317,13 +317,13 @@ namespace UnityEngine
 
         public static GameObject Prefab(GameObject go)
         {
-            foreach (var g in go.Tree()) { g.prefab = true; scene.Remove(g); }
+            foreach (GameObject g in go.Tree()) { g.prefab = true; scene.Remove(g); }
             return go;
         }
 
         public static void Reset()
         {
-            foreach (var g in scene.ToList()) DestroyNow(g);
+            foreach (GameObject g in scene.ToList()) DestroyNow(g);
             scene.Clear(); toDestroy.Clear(); asleep.Clear();
             Resources.Clear();
             level = pendingLevel = -1;
@@ -344,7 +344,7 @@ namespace UnityEngine
 
         static void LoadLevel(int index)
         {
-            foreach (var g in scene.Where(g => g.transform.parent == null && !g.transform.root.gameObject.kept).ToList())
+            foreach (GameObject g in scene.Where(g => g.transform.parent == null && !g.transform.root.gameObject.kept).ToList())
                 DestroyNow(g);
             scene.RemoveAll(g => g.destroyed);
             level = index;
@@ -352,14 +352,14 @@ namespace UnityEngine
             building = true;
             levels[index].Value();
             building = false;
-            foreach (var c in asleep.ToList()) if (!c.owner.prefab) Wake(c);
+            foreach (Component c in asleep.ToList()) if (!c.owner.prefab) Wake(c);
             asleep.Clear();
             Network.NumberSceneViews();
         }
 
         internal static void Wake(Component c)
         {
-            var mb = c as MonoBehaviour;
+            MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null || mb.awoken || c.owner.prefab) return;
             if (building) { asleep.Add(c); return; }
             // An inactive object wakes when it first starts.
@@ -384,7 +384,7 @@ namespace UnityEngine
         /// <summary>Calls a message method by reflection, as the engine does; an exception is logged, not thrown.</summary>
         internal static void Send(Component c, string name, params object[] args)
         {
-            var m = Method(c.GetType(), name);
+            MethodInfo m = Method(c.GetType(), name);
             if (m == null) return;
             try { m.Invoke(c, args.Take(m.GetParameters().Length).ToArray()); }
             catch (TargetInvocationException e) { Console.WriteLine("Exception in " + c.GetType().Name + "." + name + ": " + e.InnerException); }
@@ -392,7 +392,7 @@ namespace UnityEngine
 
         internal static void SendToObject(GameObject go, string name, params object[] args)
         {
-            foreach (var b in go.components.OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList())
                 if (!b.destroyed && b.enabled && b.started) Send(b, name, args);
         }
 
@@ -404,13 +404,13 @@ namespace UnityEngine
 
         static void Call(string message)
         {
-            foreach (var b in Behaviours())
+            foreach (MonoBehaviour b in Behaviours())
                 if (!b.destroyed && b.enabled && b.started && b.owner.activeInHierarchy) Send(b, message);
         }
 
         static void StartPending()
         {
-            foreach (var b in Behaviours())
+            foreach (MonoBehaviour b in Behaviours())
             {
                 if (b.started || !b.enabled || b.destroyed) continue;
                 if (!b.awoken) { b.awoken = true; Send(b, "Awake"); }
@@ -438,8 +438,8 @@ namespace UnityEngine
             Time.time = frameTime;
             Time.deltaTime = dt;
             StartPending();
-            foreach (var g in scene.Where(g => !g.destroyed && g.activeInHierarchy).ToList())
-                foreach (var c in g.components.ToList()) if (!c.destroyed) c.Tick(dt);
+            foreach (GameObject g in scene.Where(g => !g.destroyed && g.activeInHierarchy).ToList())
+                foreach (Component c in g.components.ToList()) if (!c.destroyed) c.Tick(dt);
             Call("Update");
             Call("LateUpdate");
             GUI.BeginPass();
@@ -448,9 +448,9 @@ namespace UnityEngine
             Input.EndFrame();
             while (toDestroy.Count > 0)
             {
-                var list = toDestroy.ToList();
+                List<Object> list = toDestroy.ToList();
                 toDestroy.Clear();
-                foreach (var o in list) DestroyNow(o);
+                foreach (Object o in list) DestroyNow(o);
             }
             scene.RemoveAll(g => g.destroyed);
             inStep = false;
@@ -460,20 +460,20 @@ namespace UnityEngine
         static void DestroyNow(Object o)
         {
             if (o.destroyed) return;
-            var go = o as GameObject;
+            GameObject go = o as GameObject;
             if (go != null)
             {
-                foreach (var g in go.Tree().ToList())
+                foreach (GameObject g in go.Tree().ToList())
                 {
-                    foreach (var c in g.components.OfType<MonoBehaviour>().ToList())
+                    foreach (MonoBehaviour c in g.components.OfType<MonoBehaviour>().ToList())
                         if (c.awoken) Send(c, "OnDestroy");
-                    foreach (var c in g.components) c.destroyed = true;
+                    foreach (Component c in g.components) c.destroyed = true;
                     g.destroyed = true;
                 }
                 if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
                 return;
             }
-            var comp = (Component)o;
+            Component comp = (Component)o;
             if (comp is MonoBehaviour && ((MonoBehaviour)comp).awoken) Send(comp, "OnDestroy");
             comp.destroyed = true;
             comp.owner.components.Remove(comp);
@@ -481,7 +481,7 @@ namespace UnityEngine
 
         internal static void SerializerDefaults(Component c)
         {
-            foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
                 if (f.GetValue(c) != null) continue;
                 if (f.FieldType == typeof(string)) f.SetValue(c, "");
@@ -504,41 +504,41 @@ namespace UnityEngine
         /// <summary>Instantiate: a copy of the hierarchy, fields copied as the serializer does, references into it remapped.</summary>
         internal static GameObject Clone(GameObject original, Vector3? position, Quaternion? rotation)
         {
-            var map = new Dictionary<Object, Object>();
-            var copy = CloneTree(original, map);
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+            GameObject copy = CloneTree(original, map);
             copy.name = original.name + "(Clone)";
-            foreach (var pair in map)
+            foreach (KeyValuePair<Object, Object> pair in map)
             {
-                var from = pair.Key as Component;
+                Component from = pair.Key as Component;
                 if (from == null || from is Transform) continue;
                 CopyFields(from, (Component)pair.Value, map);
             }
             if (position.HasValue) copy.transform.position = position.Value;
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
-            foreach (var g in copy.Tree())
-                foreach (var c in g.components.ToList()) Wake(c);
+            foreach (GameObject g in copy.Tree())
+                foreach (Component c in g.components.ToList()) Wake(c);
             return copy;
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name, false) { tag = src.tag, layer = src.layer };
+            GameObject go = new GameObject(src.name, false) { tag = src.tag, layer = src.layer };
             go.SetActive(src.activeSelf);
-            foreach (var c in src.components)
+            foreach (Component c in src.components)
             {
                 if (c.destroyed) continue;
-                var n = (Component)Activator.CreateInstance(c.GetType(), true);
+                Component n = (Component)Activator.CreateInstance(c.GetType(), true);
                 n.gameObject = go;
                 go.components.Add(n);
                 map[c] = n;
             }
             map[src] = go;
-            var t = go.transform;
+            Transform t = go.transform;
             t.localPosition = src.transform.localPosition;
             t.localRotation = src.transform.localRotation;
             t.localScale = src.transform.localScale;
             scene.Add(go);
-            foreach (var child in src.transform.children)
+            foreach (Transform child in src.transform.children)
             {
                 if (child.owner.destroyed) continue;
                 CloneTree(child.gameObject, map).transform.SetParentLocal(t);
@@ -551,7 +551,7 @@ namespace UnityEngine
             for (Type t = from.GetType(); t != typeof(Object); t = t.BaseType)
             {
                 bool engine = t.Namespace == "UnityEngine";
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsDefined(typeof(NonSerializedAttribute), false) || (!engine && !f.IsPublic)) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
@@ -562,20 +562,20 @@ namespace UnityEngine
 
         static object Remap(object v, Dictionary<Object, Object> map)
         {
-            var o = v as Object;
+            Object o = v as Object;
             if (o != null) { Object m; return map.TryGetValue(o, out m) ? m : o; }
-            var arr = v as Array;
+            Array arr = v as Array;
             if (arr != null)
             {
-                var n = Array.CreateInstance(arr.GetType().GetElementType(), arr.Length);
+                Array n = Array.CreateInstance(arr.GetType().GetElementType(), arr.Length);
                 for (int i = 0; i < arr.Length; i++) n.SetValue(Remap(arr.GetValue(i), map), i);
                 return n;
             }
-            var list = v as IList;
+            IList list = v as IList;
             if (list != null && v.GetType().IsGenericType)
             {
-                var n = (IList)Activator.CreateInstance(v.GetType());
-                foreach (var x in list) n.Add(Remap(x, map));
+                IList n = (IList)Activator.CreateInstance(v.GetType());
+                foreach (object x in list) n.Add(Remap(x, map));
                 return n;
             }
             return v;
@@ -583,13 +583,13 @@ namespace UnityEngine
 
         internal static void WriteBlankPng(string file, int w, int h)
         {
-            var rows = new System.IO.MemoryStream();
-            using (var z = new System.IO.Compression.ZLibStream(rows, System.IO.Compression.CompressionLevel.Fastest, true))
+            System.IO.MemoryStream rows = new System.IO.MemoryStream();
+            using (System.IO.Compression.ZLibStream z = new System.IO.Compression.ZLibStream(rows, System.IO.Compression.CompressionLevel.Fastest, true))
                 for (int y = 0; y < h; y++) z.Write(new byte[1 + w * 3], 0, 1 + w * 3);
-            using (var f = System.IO.File.Create(file))
+            using (System.IO.FileStream f = System.IO.File.Create(file))
             {
                 f.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-                var ihdr = new byte[13];
+                byte[] ihdr = new byte[13];
                 BE(ihdr, 0, w); BE(ihdr, 4, h); ihdr[8] = 8; ihdr[9] = 2;
                 Chunk(f, "IHDR", ihdr);
                 Chunk(f, "IDAT", rows.ToArray());
@@ -599,16 +599,16 @@ namespace UnityEngine
         static void BE(byte[] b, int at, int v) { b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v; }
         static void Chunk(System.IO.Stream s, string type, byte[] data)
         {
-            var head = new byte[8];
+            byte[] head = new byte[8];
             BE(head, 0, data.Length);
             for (int i = 0; i < 4; i++) head[4 + i] = (byte)type[i];
             uint crc = 0xFFFFFFFF;
-            foreach (var b in head.Skip(4).Concat(data))
+            foreach (byte b in head.Skip(4).Concat(data))
             {
                 crc ^= b;
                 for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
             }
-            var tail = new byte[4];
+            byte[] tail = new byte[4];
             BE(tail, 0, (int)~crc);
             s.Write(head, 0, 8); s.Write(data, 0, data.Length); s.Write(tail, 0, 4);
         }

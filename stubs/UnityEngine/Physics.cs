@@ -51,7 +51,7 @@ namespace UnityEngine
         {
             get
             {
-                var c = GetComponent<Collider>();
+                Collider c = GetComponent<Collider>();
                 float r = c ? c.SphereRadius : 1f;
                 return 0.4f * mass * r * r;
             }
@@ -118,7 +118,7 @@ namespace UnityEngine
         {
             get
             {
-                for (Transform t = transform; t != null; t = t.parent) { var r = t.GetComponent<Rigidbody>(); if (r) return r; }
+                for (Transform t = transform; t != null; t = t.parent) { Rigidbody r = t.GetComponent<Rigidbody>(); if (r) return r; }
                 return null;
             }
         }
@@ -182,8 +182,8 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             bool found = false;
-            var ray = new Ray(origin, direction);
-            foreach (var c in Colliders(layerMask))
+            Ray ray = new Ray(origin, direction);
+            foreach (Collider c in Colliders(layerMask))
             {
                 RaycastHit h;
                 if (c.Raycast(ray, out h, distance) && (!found || h.distance < hitInfo.distance)) { hitInfo = h; found = true; }
@@ -203,10 +203,10 @@ namespace UnityEngine
         /// <summary>Moves the bodies, then reports pairs whose bounding spheres start to overlap.</summary>
         internal static void Step(float dt)
         {
-            foreach (var body in Engine.scene.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
+            foreach (Rigidbody body in Engine.scene.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
                 if (!body.destroyed) body.Integrate(dt);
-            var all = Colliders(~0);
-            var now = new HashSet<(Collider, Collider)>();
+            List<Collider> all = Colliders(~0);
+            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
