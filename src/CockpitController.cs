@@ -328,7 +328,7 @@ public class CockpitController : MonoBehaviour {
         ShipCollision = (SphereCollider)movementRoot.GetComponent("SphereCollider");
         ///////////////////////////////If one does not exist, make one//////////////////////
         if (!ShipCollision) {
-            ShipCollision = (SphereCollider)gameObject.AddComponent("SphereCollider");
+            ShipCollision = (SphereCollider)movementRoot.gameObject.AddComponent("SphereCollider");
         }
         //////////////////////////////////////////////////////////////////////////////////
         ShipCollision.radius = (shipVar.diameter / 2) * 0.65f;
@@ -338,7 +338,7 @@ public class CockpitController : MonoBehaviour {
         ShipPhysics = (Rigidbody)movementRoot.GetComponent("Rigidbody");
         ////////////////////////////////If one does not exist, make one//////////////////////
         if (!ShipPhysics) {
-            ShipPhysics = (Rigidbody)gameObject.AddComponent("Rigidbody");
+            ShipPhysics = (Rigidbody)movementRoot.gameObject.AddComponent("Rigidbody");
         }
         //////////////////////////////////////////////////////////////////////////////////
 
@@ -1463,13 +1463,13 @@ public class CockpitController : MonoBehaviour {
 
         // Shield gauges use 75% of their animation range. Armor gauges use the full range.
         fShield.animation["value"].normalizedTime = Mathf.Abs((frontShield / shipVar.forwardShield) * 0.75f);
-        rShield.animation["value"].normalizedTime = Mathf.Abs((frontShield / shipVar.forwardShield) * 0.75f);
+        rShield.animation["value"].normalizedTime = Mathf.Abs((rearShield / shipVar.rearShield) * 0.75f);
 
         fArmor.animation.Play("value");
         rArmor.animation.Play("value");
 
         fArmor.animation["value"].normalizedTime = Mathf.Abs(frontArmor / shipVar.frontArmor);
-        rArmor.animation["value"].normalizedTime = Mathf.Abs(frontArmor / shipVar.frontArmor);
+        rArmor.animation["value"].normalizedTime = Mathf.Abs(rearArmor / shipVar.backArmor);
 
         // Front shields regenerate at a sixth of the ship's recharge rate per second, capped at
         // the maximum.
@@ -1495,7 +1495,7 @@ public class CockpitController : MonoBehaviour {
 
             // The tags are swapped so Camera.main resolves to the orbit camera while it is active.
             movementRoot.FindChild("Orbit Camera").tag = "MainCamera";
-            movementRoot.FindChild("Main Camera").tag = string.Empty;
+            movementRoot.FindChild("Main Camera").tag = "Untagged";
             shipBillboard.renderer.enabled = true;
             shipRef.audio.enabled = true;
             inOrbitCameraMode = true;
@@ -1510,7 +1510,7 @@ public class CockpitController : MonoBehaviour {
             movementRoot.FindChild("Orbit Camera").camera.enabled = false;
 
             movementRoot.FindChild("Main Camera").tag = "MainCamera";
-            movementRoot.FindChild("Orbit Camera").tag = string.Empty;
+            movementRoot.FindChild("Orbit Camera").tag = "Untagged";
             shipBillboard.renderer.enabled = false;
             shipRef.audio.enabled = false;
             // Recentres the cursor on return so the ship does not jerk toward where the mouse
@@ -1547,7 +1547,7 @@ public class CockpitController : MonoBehaviour {
             // row int(0.5*7) = 3 and column int(0.5*6) = 3 give frame 24.
             joystickAnim.SetCurrentFrame((int)(yMove * 7) * 7 + (int)(xMove * 6f));
         } else {
-            joystickAnim.SetCurrentFrame((int)(yMove * 7) * -6 + (int)(xMove * 6f));
+            joystickAnim.SetCurrentFrame((int)(yMove * 7) * 7 + (int)(xMove * 6f));
         }
         #endregion
         #region Joystick Texture Blend

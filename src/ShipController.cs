@@ -584,10 +584,10 @@ public class ShipController : MonoBehaviour
 			// Shots from this ship's own guns do no damage. Instead their rigidbody is pushed by
 			// the impact force.
 			if(pC.firingShipID != shipID){
-				if (angleForward > 180 && Shields.x > 0f) {
+				if (angleForward < 90 && Shields.x > 0f) {
 					Shields.x -= pC.damage;
-					if (pC.damage > Shields.x) {
-						Armor.x -= pC.damage + Shields.x;
+					if (Shields.x < 0f) {
+						Armor.x += Shields.x;
 						Shields.x = 0;
 					}
 					frontTimer = Time.time + (shieldRechargeRate / 6f);
@@ -597,10 +597,10 @@ public class ShipController : MonoBehaviour
 						DoShieldHit (gameObject.transform.position, toOther, 1);
 					}
 				}
-				if (angleForward <= 180 && Shields.y > 0f) {
+				if (angleForward >= 90 && Shields.y > 0f) {
 					Shields.y -= pC.damage;
-					if (pC.damage > Shields.y) {
-						Armor.y -= pC.damage + Shields.y;
+					if (Shields.y < 0f) {
+						Armor.y += Shields.y;
 						Shields.y = 0;
 					}
 					rearTimer = Time.time + (shieldRechargeRate / 6f);
@@ -614,9 +614,9 @@ public class ShipController : MonoBehaviour
 				// pC.hitDetected, and any later match is then skipped, so one projectile damages
 				// at most one armour face.
 				if (angleForward >= 135 && Shields.y < 1f && !pC.hitDetected) {
-					Armor.w -= pC.damage;
+					Armor.y -= pC.damage;
 					// Once a face drops below 2, further hits on it also reduce CoreDamage.
-					if(Armor.w < 2f){CoreDamage -= pC.damage;}
+					if(Armor.y < 2f){CoreDamage -= pC.damage;}
 					DoHullHit (other.transform.position);
 					pC.hitDetected = true;
 				}
@@ -626,62 +626,62 @@ public class ShipController : MonoBehaviour
 					DoHullHit (other.transform.position);
 					pC.hitDetected = true;
 				}
-				if (angleRight <= 45 && angleForward > 180 && Shields.x < 1f && !pC.hitDetected) {
-					Armor.y -= pC.damage;
-					if(Armor.y < 2f){CoreDamage -= pC.damage;}
+				if (angleRight <= 45 && angleForward < 90 && Shields.x < 1f && !pC.hitDetected) {
+					Armor.w -= pC.damage;
+					if(Armor.w < 2f){CoreDamage -= pC.damage;}
 					DoHullHit (other.transform.position);
 					pC.hitDetected = true;
 				}
-				if (angleRight >= 135 && angleForward > 180 && Shields.x < 1f && !pC.hitDetected) {
+				if (angleRight >= 135 && angleForward < 90 && Shields.x < 1f && !pC.hitDetected) {
 					Armor.z -= pC.damage;
 					if(Armor.z < 2f){CoreDamage -= pC.damage;}
 					DoHullHit (other.transform.position);
 					pC.hitDetected = true;
 				}
-				if (angleRight <= 45 && angleForward <= 180 && Shields.y < 1f && !pC.hitDetected) {
-					Armor.y -= pC.damage;
-					if(Armor.y < 2f){CoreDamage -= pC.damage;}
+				if (angleRight <= 45 && angleForward >= 90 && Shields.y < 1f && !pC.hitDetected) {
+					Armor.w -= pC.damage;
+					if(Armor.w < 2f){CoreDamage -= pC.damage;}
 					DoHullHit (other.transform.position);
 					pC.hitDetected = true;
 				}
-				if (angleRight >= 135 && angleForward <= 180 && Shields.y < 1f && !pC.hitDetected) {
+				if (angleRight >= 135 && angleForward >= 90 && Shields.y < 1f && !pC.hitDetected) {
 					Armor.z -= pC.damage;
 					if(Armor.z < 2f){CoreDamage -= pC.damage;}
 					DoHullHit (other.transform.position);
 					pC.hitDetected = true;
 				}
-				if (angleUp <= 45 && angleForward > 180 && Shields.x < 1f && !pC.hitDetected) {
+				if (angleUp <= 45 && angleForward < 90 && Shields.x < 1f && !pC.hitDetected) {
 					Armor2.x -= pC.damage;
 					if(Armor2.x < 2f){CoreDamage -= pC.damage;}
 					DoHullHit (other.transform.position);
 					pC.hitDetected = true;
 				}
-				if (angleUp >= 135 && angleForward > 180 && Shields.x < 1f && !pC.hitDetected) {
+				if (angleUp >= 135 && angleForward < 90 && Shields.x < 1f && !pC.hitDetected) {
 					Armor2.y -= pC.damage;
 					if(Armor2.y < 2f){CoreDamage -= pC.damage;}
 					DoHullHit (other.transform.position);
 					pC.hitDetected = true;
 				}
-				if (angleUp <= 45 && angleForward <= 180 && Shields.y < 1f && !pC.hitDetected) {
+				if (angleUp <= 45 && angleForward >= 90 && Shields.y < 1f && !pC.hitDetected) {
 					Armor2.x -= pC.damage;
 					if(Armor2.x < 2f){CoreDamage -= pC.damage;}
 					DoHullHit (other.transform.position);
 					
 					pC.hitDetected = true;
 				}
-				if (angleUp >= 135 && angleForward <= 180 && Shields.y < 1f && !pC.hitDetected) {
+				if (angleUp >= 135 && angleForward >= 90 && Shields.y < 1f && !pC.hitDetected) {
 					Armor2.y -= pC.damage;
 					if(Armor2.y < 2f){CoreDamage -= pC.damage;}
 					DoHullHit (other.transform.position);
 					pC.hitDetected = true;
 				}
-				if (!pC.hitDetected && angleForward > 180 && Shields.x < 1f) {
+				if (!pC.hitDetected && angleForward < 90 && Shields.x < 1f) {
 					Armor.w -= pC.damage;
 					if(Armor.w < 2f){CoreDamage -= pC.damage;}
 					DoHullHit (other.transform.position);
 					pC.hitDetected = true;
 				}
-				if (!pC.hitDetected && angleForward <= 180 && Shields.y < 1f) {
+				if (!pC.hitDetected && angleForward >= 90 && Shields.y < 1f) {
 					Armor.x -= pC.damage;
 					if(Armor.x < 2f){CoreDamage -= pC.damage;}
 					DoHullHit (other.transform.position);

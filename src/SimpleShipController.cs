@@ -12,10 +12,7 @@ public class SimpleShipController : MonoBehaviour
 	{
 		foreach (SimpleWeaponController gun in weaponList)
 		{
-			if (gun.weaponType == SimpleWeaponController.WeaponType.LTAC)
-			{
-				gun.Shoot();
-			}
+			gun.Shoot();
 		}
 	}
 	

@@ -31,7 +31,7 @@ public class TargetControl : MonoBehaviour {
 			health -= bullet.damage;
 			
 			Instantiate(bullet.destroyEffect, other.transform.position, other.transform.rotation);
-			Destroy(other);
+			Destroy(other.gameObject);
 		}
 	}
 	

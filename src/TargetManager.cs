@@ -229,7 +229,8 @@ public class TargetManager : MonoBehaviour {
 				
 			}
 				
-			distance.text = Vector3.Distance(currentTarget.transform.position, Camera.main.transform.position).ToString();
+			if(currentTarget != null)
+				distance.text = Vector3.Distance(currentTarget.transform.position, Camera.main.transform.position).ToString();
 		}
 		
 		// Checking distance.text stops the N/A reset from repeating every frame once it has been

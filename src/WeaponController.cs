@@ -106,7 +106,7 @@ public class WeaponController : MonoBehaviour {
 	void Start () 
 	{	
 		
-		// Any gun type not listed leaves projectile null, so the GetComponent call below throws.
+		// Any gun type not listed leaves projectile null: the weapon has no range and never fires.
 		if(weaponType == WeaponType.Gun)
 		{
 			cooldown = 0;
@@ -206,9 +206,12 @@ public class WeaponController : MonoBehaviour {
 			// Applies to every gun type; for example RPC's 2.0 becomes 3.3 per shot.
 			capacitorDrain = capacitorDrain * 1.65f;
 			
-			projectileControl = (ProjectileController)projectile.GetComponent("ProjectileController");
+			if(projectile)
+			{
+				projectileControl = (ProjectileController)projectile.GetComponent("ProjectileController");
 			
-			range = projectileControl.range;
+				range = projectileControl.range;
+			}
 		}
 		// Beam setup assigns values only for AsthertasRifle and does not reset cooldown or flags,
 		// so it relies on their default values.
@@ -426,7 +429,7 @@ public class WeaponController : MonoBehaviour {
 			// gives a one-shot signal per shot.
 			isBusy = false;		
 			
-			if(wantToFire == true && isBusy == false)
+			if(wantToFire == true && isBusy == false && projectile)
 			{
 				Debug.Log("FIRE");
 				Fire();

@@ -98,8 +98,9 @@ public class CombatTests
         Assert.Contains("Target switched!", log);
         Assert.Same(nearest, targets.currentTarget);
 
-        foreach (Transform t in Container) Object.Destroy(t.gameObject);
-        Play.Do("3");
+        // The target goes with no live ship left to re-lock onto.
+        foreach (Transform t in Container) t.GetComponent<ShipController>().isDestroyed = true;
+        Assert.DoesNotContain("Exception", Play.Output(() => Play.Do("3")));
         Assert.Equal("N/A", Text("Target Name"));
         Assert.Equal(-1f, bracket.localPosition.z);
     }
@@ -109,27 +110,32 @@ public class CombatTests
     {
         Launched();
         ShipController ship = Target(new Vector3(4000, 0, 0));
+        // A hit from ahead takes the front shield.
         Shoot(ship.transform.position, 777, Vector3.forward);
         Play.Do("10");
-        Assert.Equal(110f, ship.Shields.y);
+        Assert.Equal(new Vector2(110, 120).ToString(), ship.Shields.ToString());
         Assert.Equal(1, Count("AlienShield_Small(Clone)"));
         Assert.Equal(0, Count("Bolt_LTAC(Clone)"));
 
         // The ship's own bolt only pushes it.
         Shoot(ship.transform.position, ship.shipID, Vector3.forward);
         Play.Do("10");
-        Assert.Equal(110f, ship.Shields.y);
+        Assert.Equal(110f, ship.Shields.x);
 
-        for (int i = 0; i < 10; i++) { Shoot(ship.transform.position, 777, Vector3.forward); Play.Do("10"); }
-        Assert.Equal(10f, ship.Shields.y);
-        Assert.Equal(5f, ship.CoreDamage);
+        // A hit from behind takes the rear shield; while it holds, the armour is untouched.
+        ship.Shields.y = 15;
+        Shoot(ship.transform.position, 777, Vector3.back);
+        Play.Do("10");
+        Assert.Equal(5f, ship.Shields.y, 0);
+        Assert.Equal(new Vector4(10, 10, 10, 10).ToString(), ship.Armor.ToString());
 
-        // The hit that empties the rear shield spills into the rear armour, then takes the front
-        // face below 2, and so the core.
-        Shoot(ship.transform.position, 777, Vector3.forward);
+        // The hit that empties the rear shield spills into the rear armour, then takes that face
+        // below 2, and so the core.
+        Shoot(ship.transform.position, 777, Vector3.back);
         Play.Do("10");
         Assert.Equal(0f, ship.Shields.y);
-        Assert.Equal(new Vector4(0, 0, 10, 10).ToString(), ship.Armor.ToString());
+        Assert.Equal(-5f, ship.Armor.y, 0);
+        Assert.Equal(10f, ship.Armor.w);
         Assert.Equal(-5f, ship.CoreDamage);
         Assert.True(ship.isDestroyed);
         Assert.Equal(1, Count("Hit_Hull(Clone)"));
@@ -234,6 +240,15 @@ public class CombatTests
         ship.powerLevel = ship.powerMax;
         ship.FireGuns(100, 0);
         Assert.True(!guns[0].wantToFire && !guns[1].wantToFire);
+
+        // A gun or missile type with no projectile of its own stays idle.
+        foreach (WeaponController.WeaponType type in new[] { WeaponController.WeaponType.Gun, WeaponController.WeaponType.Missile })
+        {
+            WeaponController idle = new GameObject("Idle").AddComponent<WeaponController>();
+            idle.weaponType = type;
+            idle.wantToFire = true;
+        }
+        Assert.DoesNotContain("Exception", Play.Output(() => Play.Do("2")));
     }
 
     [Fact]
@@ -244,6 +259,7 @@ public class CombatTests
         ShootPlayer(777);
         Assert.Equal(110f, Cockpit.frontShield, 0);
         Assert.Equal(Cockpit.frontShield / 120f * 0.75f, Cockpit.fShield.animation["value"].normalizedTime, 2);
+        Assert.Equal(0.75f, Cockpit.rShield.animation["value"].normalizedTime, 2);
         Assert.Equal(1, Count("HumanShield_Small(Clone)"));
 
         ShootPlayer(Cockpit.shipVar.shipID);
@@ -254,6 +270,7 @@ public class CombatTests
         Assert.True(Cockpit.frontShield < 1);
         Assert.Equal(5f, Cockpit.frontArmor, 1);
         Assert.Equal(Cockpit.frontArmor / 10f, Cockpit.fArmor.animation["value"].normalizedTime, 2);
+        Assert.Equal(1f, Cockpit.rArmor.animation["value"].normalizedTime, 2);
         ShootPlayer(777);
         Assert.True(Cockpit.isPlayerDead);
         Assert.False(Cockpit.ship.collider.enabled);

@@ -96,8 +96,10 @@ public class EffectTests
         TargetControl target = dummy.GetComponent<TargetControl>();
         for (int i = 0; i < 2; i++)
         {
-            Spawn("FX/Bolt_LTAC", dummy.transform.position + new Vector3(0, 40, 0)).transform.rotation = Quaternion.LookRotation(-Vector3.up);
+            GameObject bolt = Spawn("FX/Bolt_LTAC", dummy.transform.position + new Vector3(0, 40, 0));
+            bolt.transform.rotation = Quaternion.LookRotation(-Vector3.up);
             Play.Do("8");
+            Assert.True(bolt == null);
         }
         Assert.Equal(10f, target.health);
         Assert.Equal(2, Engine.scene.Count(g => !g.destroyed && g.name == "Bolt Hit(Clone)"));

@@ -113,7 +113,7 @@ public class FlightTests
         Assert.False(GameObject.Find("Main Camera").camera.enabled);
         Play.Do("release Tab;2");
         Assert.Equal("Main Camera", Camera.main.name);
-        Assert.Equal("", GameObject.Find("Orbit Camera").tag);
+        Assert.Equal("Untagged", GameObject.Find("Orbit Camera").tag);
     }
 }
 

@@ -211,5 +211,10 @@ public class NetworkTests
         }
         Assert.Equal(0f, data.frontShield);
         Assert.Equal(10f, data.frontArmor);
+
+        // Guns of any type fire, not only LTACs.
+        foreach (SimpleWeaponController gun in ship.GetComponentsInChildren<SimpleWeaponController>()) gun.weaponType = SimpleWeaponController.WeaponType.RPC;
+        Play.Do("press Mouse0;3;release Mouse0");
+        Assert.Contains(Engine.scene, g => !g.destroyed && g.name == "Bolt_LTAC(Clone)");
     }
 }
