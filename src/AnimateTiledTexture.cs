@@ -149,7 +149,7 @@ public class AnimateTiledTexture : MonoBehaviour
             // share one List.
             if (ParseCache.TryGetValue(anim, out cachedValue))
             {
-                ParsedAnimations.Add(cachedValue.Key, cachedValue.Value);
+                ParsedAnimations[cachedValue.Key] = cachedValue.Value;
                 continue;
             }
 
@@ -225,9 +225,11 @@ public class AnimateTiledTexture : MonoBehaviour
                 int sequenceLength = currentAnimation != null ? 
                     currentAnimation.Count : totalCells;
 
-                SetSpriteAnimation(colCount, rowCount, 
-                    rowNumber, colNumber, 
-                    sequenceLength, fps);//animate at the specified playmode
+                // A sequence with no frames shows nothing new.
+                if (sequenceLength > 0)
+                    SetSpriteAnimation(colCount, rowCount, 
+                        rowNumber, colNumber, 
+                        sequenceLength, fps);//animate at the specified playmode
             }
         }
         // Only a non-looping sequence that reaches its end sets Stopped, which makes isDone true.
@@ -279,7 +281,7 @@ public class AnimateTiledTexture : MonoBehaviour
             }
 
             // This maps the position in the sequence to a cell on the sheet.
-            currentFrame = currentAnimation != null ? currentAnimation[framesElapsed] : framesElapsed;
+            CurrentFrame = currentAnimation != null ? currentAnimation[framesElapsed] : framesElapsed;
         }
         
         //tile sizes based on tile sheet scale
@@ -319,7 +321,7 @@ public class AnimateTiledTexture : MonoBehaviour
             var mat = affectAll ? renderer.sharedMaterial : renderer.materials[0];
 
             mat.SetTextureOffset("_MainTex", Vector2.zero);
-            mat.SetTextureScale("_MainTex", new Vector2(1 / rowCount, 1 / colCount));
+            mat.SetTextureScale("_MainTex", new Vector2(1f / colCount, 1f / rowCount));
         }
     }
 

@@ -49,7 +49,7 @@ public class ExplosionFlare : MonoBehaviour
 		// this might look odd, but this script does things extremely quickly
 		// and it was making the flare drop too fast, so i needed it to wait until it got really dim
 		// hence the incredibly low bright percentage at which it deletes.
-		if (sourceLight.intensity * 10 < 0.01f && (bool)sourceLight) 
+		if (!sourceLight || sourceLight.intensity * 10 < 0.01f) 
 		{
 			//destroy the flare and the script
 			UnityEngine.Object.Destroy(flare);
@@ -68,7 +68,7 @@ public class ExplosionFlare : MonoBehaviour
 		// Beyond 50 degrees from the view direction, the flare values are left frozen.
 		if (angleBetween < 50)
 		{
-			if (smoothMulti != sourceLight.intensity / brightness && (bool)sourceLight)
+			if ((bool)sourceLight && smoothMulti != sourceLight.intensity / brightness)
 			{
 				// The smoothing time is e.g. 0.016 × 0.2 × 15 = 0.048 s.
 				smoothMulti = Mathf.SmoothDamp(smoothMulti, 

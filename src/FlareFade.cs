@@ -19,18 +19,21 @@ public class FlareFade : MonoBehaviour {
 		Vector3 posToCheck = Camera.main.transform.position;
 		// A directional flare is tested along its backward axis rather than toward its position.
 		Vector3 dirToCheck = -gameObject.transform.forward;
+		float distToCheck = float.PositiveInfinity;
 		
 		if (! isDirectional)//check towards the flare itself.
 		{
 			dirToCheck = Vector3.Normalize(gameObject.transform.position - Camera.main.transform.position);
+			distToCheck = Vector3.Distance(gameObject.transform.position, posToCheck);
 		}
 		
 		float maxBrightness = 0.0f;//max brightness of the flare
 		
 		maxBrightness = ibrightness;
 		
-		// Any hit on a non-weapon layer along the infinite ray drops the target to zero.
-		if(Physics.Raycast(posToCheck, dirToCheck, float.PositiveInfinity, ~LayerUtil.WeaponsMask))//whatever object is in the way of the sun, and flare
+		// Any hit on a non-weapon layer between the camera and the flare (along the whole ray for a
+		// directional one) drops the target to zero.
+		if(Physics.Raycast(posToCheck, dirToCheck, distToCheck, ~LayerUtil.WeaponsMask))//whatever object is in the way of the sun, and flare
 		{
 			maxBrightness = 0.0f;
 		}

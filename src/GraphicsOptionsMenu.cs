@@ -39,6 +39,7 @@ public class GraphicsOptionsMenu : MonoBehaviour {
 	void LoadDataFromCurrentSituation()
 	{
 		resolutions = Screen.resolutions;
+		vSync = QualitySettings.vSyncCount > 0;
 		displayMode = Screen.fullScreen ? DisplayMode.Fullscreen : DisplayMode.Windowed;
 		
 		if(displayMode == DisplayMode.Fullscreen)

@@ -23,7 +23,7 @@ public class LightFadeOff : MonoBehaviour {
 			// timeToFade is a rate, not a duration: intensity drops by timeToFade per second, so 2
 			// fades intensity 1 in half a second.
 			lightToFade.intensity = lightToFade.intensity - (Time.deltaTime * timeToFade);
-			lightToFade.color = Color.Lerp(lightOriginalColor, fadeToColor, Mathf.Clamp01(Time.deltaTime * timeToFade * 4));
+			lightToFade.color = Color.Lerp(lightToFade.color, fadeToColor, Mathf.Clamp01(Time.deltaTime * timeToFade * 4));
 		} else {
 			lightToFade.intensity = 0;
 			// 'killOff' kills the light when the fade is complete

@@ -164,16 +164,16 @@ public class MissionManager : MonoBehaviour
 				// again.
 				nextWave = -1;
 			}
+		}
 	
-			// Pause time scale is applied only while spawnEnemies is on.
-			if(isPaused)
-			{
-				Time.timeScale = pauseTimeScale;
-			}
-			else
-			{
-				Time.timeScale = 1;
-			}
+		// The pause slows time while the options menu is open.
+		if(isPaused)
+		{
+			Time.timeScale = pauseTimeScale;
+		}
+		else
+		{
+			Time.timeScale = 1;
 		}
 
 		//adjust the music

@@ -6,8 +6,8 @@ public class MusicManager : MonoBehaviour {
 	public float fadeSpeed = 0.5f;
 
 	/// <summary>
-	/// Static so SetIntensity can be called without an instance; sources added in Start stay in
-	/// this list for the life of the domain.
+	/// Static so SetIntensity can be called without an instance; Start clears out the sources of
+	/// an earlier level.
 	/// </summary>
 	private static List<AudioSource> sources = new List<AudioSource>();
 	static int intensityLevel = 0;
@@ -37,6 +37,7 @@ public class MusicManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 	    //initialize the layers to silence
+	    sources.Clear();
 	    foreach(AudioClip layer in layers) {
 	    	sources.Add(gameObject.AddComponent<AudioSource>());	//add a new source
 	    	int s = sources.Count-1;

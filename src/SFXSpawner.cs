@@ -35,7 +35,7 @@ public class SFXSpawner : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	
-		if (audio.time>=0.95f) {
+		if (!audio.isPlaying) {
 			Destroy(gameObject);
 		}
 		

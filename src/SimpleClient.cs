@@ -65,9 +65,10 @@ public class SimpleClient : MonoBehaviour {
             return;
         }
         
-        // The list is requested when Tab is pressed and cleared when it is released, so names from
-        // ReceivePlayerName fill it while the key is held.
+        // The list is cleared and requested when Tab is pressed and cleared when it is released, so
+        // names from ReceivePlayerName fill it while the key is held.
         if (Input.GetKeyDown(KeyCode.Tab)) {
+            playerList.Clear();
             networkView.RPC("RequestPlayerList", RPCMode.Server);
         } else if (Input.GetKeyUp(KeyCode.Tab)) {
             playerList.Clear();
@@ -81,7 +82,7 @@ public class SimpleClient : MonoBehaviour {
     
     /// <summary>
     /// Called by the server once per player; repeated requests would add duplicates without the
-    /// clear on Tab release.
+    /// clears on Tab.
     /// </summary>
     [RPC]
     void ReceivePlayerName(string playerName) {

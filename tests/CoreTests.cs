@@ -54,6 +54,8 @@ public class CoreTests
         Assert.Equal(new[] { 4, 5, 4, 5 }, anim.ParsedAnimations["hit"]);
         Assert.Equal(2, anim.ParsedAnimations.Count);
 
+        List<int> changes = new List<int>();
+        anim.AnimationFrameChanged += (from, to) => changes.Add(to);
         anim.PlayAnim("hit", AnimateTiledTexture.PlayMode.Play);
         for (int i = 0; i < 6; i++) Engine.Step();
         // 0.1 s at 10 fps: the second cell of "hit", frame 5, is column 1 and row 1 of the 4x4 sheet.
@@ -66,6 +68,7 @@ public class CoreTests
         for (int i = 0; i < 30; i++) Engine.Step();
         Assert.True(anim.isDone);
         Assert.Equal(5, anim.CurrentFrame);
+        Assert.Equal(new[] { 4, 5, 4, 5 }, changes);
     }
 
     [Fact]

@@ -34,6 +34,7 @@ public class EffectTests
         Assert.True(!shield);
         Assert.True(Vector3.Distance(hitAt, boom.transform.position) > 5);
         Assert.InRange(light.intensity, 0.01f, 1.9f);
+        Assert.True(light.color.r < 0.5f);
         Play.Do("120");
         Assert.True(!trail && !light && !boom);
 
@@ -47,6 +48,20 @@ public class EffectTests
         Assert.True(!ship && !hull && sparks);
         Play.Do("90");
         Assert.True(!sparks);
+
+        // A sound goes when its clip ends, short or long, and a looping one stays.
+        ((AudioClip)Resources.Load("SFX/HullHit")).length = 0.5f;
+        GameObject[] sounds = new GameObject[2];
+        for (int i = 0; i < 2; i++)
+        {
+            sounds[i] = new GameObject("Sound");
+            sounds[i].AddComponent<AudioSource>();
+            SFXSpawner spawner = sounds[i].AddComponent<SFXSpawner>();
+            spawner.clipToPlay = "HullHit";
+            spawner.loop = i == 1;
+        }
+        Play.Do("60");
+        Assert.True(!sounds[0] && sounds[1]);
     }
 
     [Fact]
@@ -60,6 +75,12 @@ public class EffectTests
         Assert.True(flare.brightness > 2 && flare.brightness < 4.1f);
         Play.Do("70");
         Assert.True(!flare);
+        // A flare goes with its light.
+        Transform light = Spawn("FX/Explosion_Human_01", Cam.position + Cam.forward * 100).transform.FindChild("Light");
+        Play.Do("2");
+        Object.Destroy(light.GetComponent<Light>());
+        Play.Do("2");
+        Assert.True(!light.GetComponent<LensFlare>());
 
         LensFlare sun = GameObject.Find("Sun").GetComponent<LensFlare>();
         Assert.Equal(1.5f, sun.brightness);
@@ -68,7 +89,8 @@ public class EffectTests
         blocker.transform.position = Cam.position + (sun.transform.position - Cam.position).normalized * 60;
         Play.Do("3");
         Assert.Equal(0f, sun.brightness);
-        Object.Destroy(blocker);
+        // Nothing past the sun hides it.
+        blocker.transform.position = sun.transform.position + (sun.transform.position - Cam.position).normalized * 60;
         Play.Do("3");
         Assert.Equal(1.5f, sun.brightness);
 

@@ -19,8 +19,7 @@ static class Play
     public static void Level(string name)
     {
         Engine.Reset();
-        // MusicManager's sources and cInput's bindings last as long as the process; a test starts a new game.
-        Clear(typeof(MusicManager), "sources");
+        // cInput's bindings last as long as the process; a test starts a new game.
         Clear(typeof(cInput), "entries");
         Clear(typeof(cInput), "axes");
         OptionsMenu.subMenu = OptionsMenu.SubMenu.Root;

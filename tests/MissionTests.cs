@@ -33,8 +33,9 @@ public class MissionTests
         Play.Do("120");
         Assert.True(layers[0].volume == 0 && layers[1].volume == 1);
 
-        Play.Do("press F2;1;release F2;1");
         MissionManager mission = GameObject.Find("Mission Manager").GetComponent<MissionManager>();
+        mission.spawnEnemies = false;
+        Play.Do("press F2;1;release F2;1");
         Assert.True(mission.isPaused);
         Assert.NotNull(GameObject.Find("Options Menu(Clone)"));
         // The pause stops the world.
@@ -54,11 +55,14 @@ public class MissionTests
     public void J12_WavesComeWhenSpawnEnemiesIsOn()
     {
         Play.Level("CockpitTest");
+        // The mission started again has its own music.
+        Application.LoadLevel("CockpitTest");
         Play.Do("1490");
         Assert.Equal(5, Container.GetChildCount());
         Play.Do("20");
         Assert.Equal(8, Container.GetChildCount());
         Assert.Equal(3, Ships.Count(s => s.GetComponent<AlternateAI>() != null));
+        Assert.Equal(1f, GameObject.Find("Mission Manager").GetComponents<AudioSource>()[0].volume);
     }
 }
 

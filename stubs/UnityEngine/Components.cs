@@ -143,6 +143,7 @@ namespace UnityEngine
         // The engine keeps a volume within 0..1.
         public float volume { get { return level; } set { level = Mathf.Clamp01(value); } }
         public void Play() { playing = clip != null; time = 0; }
+        public bool isPlaying { get { return playing; } }
 
         internal override void Tick(float dt)
         {
