@@ -8,12 +8,10 @@ public class LightFadeOff : MonoBehaviour {
 
 	
 	Light lightToFade;
-	Color lightOriginalColor;
 	
 	// Use this for initialization
 	void Start () {
 		lightToFade = (Light)gameObject.GetComponent("Light");
-		lightOriginalColor = lightToFade.color;
 	}
 	
 	// Update is called once per frame
