@@ -29,8 +29,8 @@ public class AlienShipSelect : MonoBehaviour {
 	void Update () 
 	{
 		// Maps the mouse position to the range -1..1 across the screen; the centre gives 0.
-		float horiz = Mathf.Clamp((((float)Input.mousePosition.x / (float)Screen.width) * 2.0f) - 1.0f, -1, 1);
-		float vert = Mathf.Clamp((((float)Input.mousePosition.y / (float)Screen.height) * 2.0f) - 1.0f, -1, 1);
+		float horiz = Mathf.Clamp(((Input.mousePosition.x / Screen.width) * 2.0f) - 1.0f, -1, 1);
+		float vert = Mathf.Clamp(((Input.mousePosition.y / Screen.height) * 2.0f) - 1.0f, -1, 1);
 		
 		// The velocity is reset each frame, so SmoothDamp never carries momentum and acts only as
 		// an easing step.

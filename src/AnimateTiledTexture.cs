@@ -233,7 +233,7 @@ public class AnimateTiledTexture : MonoBehaviour
             }
         }
         // Only a non-looping sequence that reaches its end sets Stopped, which makes isDone true.
-        if ((int)currentPlayMode == 0)//if playmode == stopped
+        if (currentPlayMode == PlayMode.Stopped)
         {
             isDone = true;//we are done.  Hooray!
         }

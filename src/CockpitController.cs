@@ -1595,7 +1595,7 @@ public class CockpitController : MonoBehaviour {
                 // Vertical movement is scaled by height/width. Because x is normalised by width/2
                 // and y by height/2, equal mouse motion then gives equal normalised steering on
                 // both axes.
-                absoluteMousePosition.y += cInput.GetAxis("Mouse Pitch") * 15f * ControlsOptionsMenu.mouseSensitivity * (ControlsOptionsMenu.invertPitch ? 1 : -1) * ((float)Screen.height / (float)Screen.width);
+                absoluteMousePosition.y += cInput.GetAxis("Mouse Pitch") * 15f * ControlsOptionsMenu.mouseSensitivity * (ControlsOptionsMenu.invertPitch ? 1 : -1) * ((float)Screen.height / Screen.width);
             }
 
             #endregion

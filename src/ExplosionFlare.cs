@@ -52,8 +52,8 @@ public class ExplosionFlare : MonoBehaviour
 		if (!sourceLight || sourceLight.intensity * 10 < 0.01f) 
 		{
 			//destroy the flare and the script
-			UnityEngine.Object.Destroy(flare);
-			UnityEngine.Object.Destroy(this);
+			Destroy(flare);
+			Destroy(this);
 		}
 		
 		// Int Random.Range excludes the max, giving 2 to 4. The angle check runs on irregular
@@ -68,7 +68,7 @@ public class ExplosionFlare : MonoBehaviour
 		// Beyond 50 degrees from the view direction, the flare values are left frozen.
 		if (angleBetween < 50)
 		{
-			if ((bool)sourceLight && smoothMulti != sourceLight.intensity / brightness)
+			if (sourceLight && smoothMulti != sourceLight.intensity / brightness)
 			{
 				// The smoothing time is e.g. 0.016 × 0.2 × 15 = 0.048 s.
 				smoothMulti = Mathf.SmoothDamp(smoothMulti, 
@@ -82,7 +82,7 @@ public class ExplosionFlare : MonoBehaviour
 					ref curVel, 
 					Time.deltaTime * occludeSpeed * 15);
 			}
-			if ((bool)sourceLight)
+			if (sourceLight)
 			{
 				// The tint scales with the share of starting intensity left, divided by 4.
 				flare.color = new Color(sourceLight.color.r, 

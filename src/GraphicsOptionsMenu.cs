@@ -103,7 +103,7 @@ public class GraphicsOptionsMenu : MonoBehaviour {
 		GUILayout.Label("Display Mode:", GUILayout.Width(150));
 		
 		// The enum holds only 0 and 1, so these guards keep the ++ and -- steps inside it.
-		if(displayMode <= 0)
+		if(displayMode <= DisplayMode.Fullscreen)
 			GUI.enabled = false;
 		
 		if(GUILayout.Button("<",GUILayout.Width(25)))

@@ -111,13 +111,13 @@ public class ProjectileController : MonoBehaviour
 			// Beyond 150 units the aim point is jittered by up to 200 units; close in only by 5,
 			// so far-off missiles wander before homing.
 			if((gameObject.transform.position - pointToSeek).magnitude > 150f)
-				pointToSeek = targetToSeek.position + UnityEngine.Random.onUnitSphere * 200f;
+				pointToSeek = targetToSeek.position + Random.onUnitSphere * 200f;
 			else
-				pointToSeek = targetToSeek.position + UnityEngine.Random.onUnitSphere * 5f;
+				pointToSeek = targetToSeek.position + Random.onUnitSphere * 5f;
 		} else {
 			// Without a target the aim point is a random spot up to 300 units away, re-rolled
 			// every frame.
-			pointToSeek = gameObject.transform.position + UnityEngine.Random.onUnitSphere*300f;
+			pointToSeek = gameObject.transform.position + Random.onUnitSphere*300f;
 		}
 		
 		if(projectileType == ProjectileType.Bolt)

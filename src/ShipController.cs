@@ -236,7 +236,7 @@ public class ShipController : MonoBehaviour
 		if (shipClass == defineClass.Fighter || shipClass == defineClass.Bomber) {
 			// Only fighters and bombers look up the drive flare. DoThrottle uses engineFlares only
 			// for those classes, so they must have a child named "Drive Flare".
-			engineFlares = (GameObject)gameObject.transform.FindChild ("Drive Flare").gameObject;
+			engineFlares = gameObject.transform.FindChild ("Drive Flare").gameObject;
 			engineFlares.renderer.material.mainTexture = flareTex;
 		}
 		
@@ -815,7 +815,7 @@ public class ShipController : MonoBehaviour
 			ShipPhysics.drag = 35f;
 			// Mass is diameter × 0.00128, so the default 13.5 gives about 0.0173. The high drag
 			// keeps this light body from drifting.
-			ShipPhysics.mass = diameter * 512f * 2.5E-06f;
+			ShipPhysics.mass = diameter * 512f * 0.0000025f;
 			ShipPhysics.useGravity = false;		
 		} else {		
 			
@@ -823,7 +823,7 @@ public class ShipController : MonoBehaviour
 			CapShipCollision.sharedMaterial = (PhysicMaterial)Resources.Load ("Physx/ShipDynamic_01");
 			ShipPhysics = (Rigidbody)gameObject.GetComponent ("Rigidbody");
 			ShipPhysics.isKinematic = false;
-			ShipPhysics.mass = diameter * 512f * 2.5E-06f;
+			ShipPhysics.mass = diameter * 512f * 0.0000025f;
 			ShipPhysics.angularDrag = 45f;
 			ShipPhysics.drag = 35f;
 			ShipPhysics.collisionDetectionMode = CollisionDetectionMode.Continuous; 

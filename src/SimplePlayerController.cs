@@ -57,7 +57,7 @@ public class SimplePlayerController : SimpleShipController
 		}
 		
 		absoluteMousePosition.x += cInput.GetAxis("Mouse Yaw")*15 * 3; // Increment our absoluteMousePosition by the input.
-		absoluteMousePosition.y += cInput.GetAxis("Mouse Pitch")*15 * -3 * ((float)Screen.height/(float)Screen.width);
+		absoluteMousePosition.y += cInput.GetAxis("Mouse Pitch")*15 * -3 * ((float)Screen.height/Screen.width);
 		
 		DoMouseLook(); // Do mouse rotation.
 		DoRoll(); // Do Roll actions.
