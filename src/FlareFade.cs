@@ -27,9 +27,7 @@ public class FlareFade : MonoBehaviour {
 			distToCheck = Vector3.Distance(gameObject.transform.position, posToCheck);
 		}
 		
-		float maxBrightness = 0.0f;//max brightness of the flare
-		
-		maxBrightness = ibrightness;
+		float maxBrightness = ibrightness;//max brightness of the flare
 		
 		// Any hit on a non-weapon layer between the camera and the flare (along the whole ray for a
 		// directional one) drops the target to zero.

@@ -19,14 +19,12 @@ public class GameplayOptionsMenu : MonoBehaviour {
 	/// </summary>
 	void Default()
 	{
-		bool setToTrue = true;
-		
-		persistentDebris = setToTrue;
-		lensFlares = setToTrue;
-		cockpitShake = setToTrue;
-		dynamicCockpitLighting = setToTrue;
-		showDamageFlashes = setToTrue;
-		showWeaponFlashes = setToTrue;
+		persistentDebris = true;
+		lensFlares = true;
+		cockpitShake = true;
+		dynamicCockpitLighting = true;
+		showDamageFlashes = true;
+		showWeaponFlashes = true;
 	}
 	
 	

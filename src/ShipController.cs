@@ -298,8 +298,6 @@ public class ShipController : MonoBehaviour
 		speedRef = actualSpeed;
 		}
 		if (gameObject.audio) {
-			float targetPitch = 0f;
-			float targetVolume = 0f;
 			float tempPitch = 0f;
 			float tempVolume = 0f;
 			
@@ -313,10 +311,8 @@ public class ShipController : MonoBehaviour
 				tempPitch = initialEnginePitch * 0.25f;
 				tempVolume = initialEngineVolume * 3.3f;
 			}
-			targetPitch = tempPitch;
-			targetVolume = tempVolume;
-			gameObject.audio.pitch = targetPitch;
-			gameObject.audio.volume = targetVolume;
+			gameObject.audio.pitch = tempPitch;
+			gameObject.audio.volume = tempVolume;
 		}
 		
 		MainCam = Camera.main;
@@ -332,8 +328,7 @@ public class ShipController : MonoBehaviour
 		float updateVis = Vector3.Angle (gameObject.transform.forward, shipVectorToCamera);
 
 		if (shipClass == defineClass.Fighter) {
-			Color tColor = new Color (throttle, throttle, throttle, 1f);
-			engineFlares.renderer.material.color = tColor;
+			engineFlares.renderer.material.color = new Color (throttle, throttle, throttle, 1f);
 			float tRef = 0f;
 			
 			if (!afterBurn) {
@@ -373,8 +368,7 @@ public class ShipController : MonoBehaviour
 				// afterburner.
 				actualSpeed = Mathf.SmoothDamp (actualSpeed, currentForwardAcceleration, ref tRef2, inertia / 120f);
 				engineFlares.renderer.material.mainTexture = burnTex;
-				Color tColor2 = new Color (1f, 1f, 1f, 1f);
-				engineFlares.renderer.material.color = tColor2;
+				engineFlares.renderer.material.color = Color.white;
 				if (EngineBurnFlares.Length > 0) {
 					foreach (FlareDistanceScale FDS in EngineBurnFlares) {
 						FDS.flareDisplay = flareBurn;
@@ -389,8 +383,7 @@ public class ShipController : MonoBehaviour
 		}
 
 		if (shipClass == defineClass.Bomber) {
-			Color tColor = new Color (throttle, throttle, throttle, 1f);
-			engineFlares.renderer.material.color = tColor;
+			engineFlares.renderer.material.color = new Color (throttle, throttle, throttle, 1f);
 			float tRef = 0f;
 			forwardTopSpeed = maxSpeed / speedFactor;
 			currentForwardAcceleration = forwardTopSpeed * actualThrottle;
@@ -702,8 +695,6 @@ public class ShipController : MonoBehaviour
 	{
 		if (!isDestroyed) {
 			headingRef = gameObject.transform.forward;
-		} else {
-			headingRef = headingRef;
 		}
 		
 		// Destruction is latched only once. destroyTimer marks when the linger countdown starts.

@@ -54,8 +54,7 @@ public class TargetManager : MonoBehaviour {
 		Transform closestDistTransform = null;
 		
 		float distToTarget = 0;
-		Vector3 A = Camera.main.transform.forward;
-		Vector3 x = A.normalized;
+		Vector3 forward = Camera.main.transform.forward.normalized;
 		
 		// The old target's blip is rebuilt as not highlighted before searching, so only the new
 		// target ends up highlighted.
@@ -104,7 +103,7 @@ public class TargetManager : MonoBehaviour {
 			
 				// Despite its name this is a cosine, from 1 straight ahead to -1 behind, so larger
 				// is better here.
-				float sqrDistToTarget = Vector3.Dot(x, v);
+				float sqrDistToTarget = Vector3.Dot(forward, v);
 			
 				if(closestDistTransform == null || sqrDistToTarget > distToTarget)
 				{

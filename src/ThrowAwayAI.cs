@@ -151,13 +151,7 @@ public class ThrowAwayAI : MonoBehaviour {
 		
 		float playerDist = PlayerSpot.magnitude;
 		
-		Vector3 n = transform.forward;
-		Vector3 v = PlayerSpot;
-		
-		n.Normalize();
-		v.Normalize();
-		
-		float shipDot = Vector3.Dot(n, v);
+		float shipDot = Vector3.Dot(transform.forward.normalized, PlayerSpot.normalized);
 		
 		// A dot of 0.95 means within about 18 degrees of the player.
 		if(shipDot >= 0.95f && !ship.isDestroyed)
