@@ -50,7 +50,7 @@ public class AlternateFriendlyAI : MonoBehaviour {
 		ship.destination = target.transform.position;
 
 		Vector3 targetDest = target.transform.position;
-		Vector3 playerDelta = targetDest - transform.position;
+		Vector3 targetDelta = targetDest - transform.position;
 		
 		afterburnLimiter -= Time.deltaTime;
 			
@@ -63,14 +63,14 @@ public class AlternateFriendlyAI : MonoBehaviour {
 		}
 
 		// Firing on target
-		float dirTest = Vector3.Dot(transform.forward.normalized, playerDelta.normalized);
+		float dirTest = Vector3.Dot(transform.forward.normalized, targetDelta.normalized);
 		// A dot of 0.95 is a cone of about 18 degrees, tighter than the hostile pilot's.
 		if (dirTest >= 0.95f && !ship.isDestroyed) {
 			// The second FireGuns argument switches at 85% of powerMax, e.g. at 85 of 100.
 			if (ship.powerLevel < (ship.powerMax * 0.85f)) {
-				ship.FireGuns(playerDelta.magnitude, 1);
+				ship.FireGuns(targetDelta.magnitude, 1);
 			} else {
-				ship.FireGuns(playerDelta.magnitude, 0);
+				ship.FireGuns(targetDelta.magnitude, 0);
 			}
 		} else {
 			ship.CeaseFire();

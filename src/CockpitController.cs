@@ -1219,8 +1219,8 @@ public class CockpitController : MonoBehaviour {
             alpha = 0.25f;
         }
 
-        float smD = 0;
-        alphaBlend = Mathf.SmoothDamp(alphaBlend, alpha, ref smD, 0.2f);
+        float smoothDampAlpha = 0;
+        alphaBlend = Mathf.SmoothDamp(alphaBlend, alpha, ref smoothDampAlpha, 0.2f);
 
 
 

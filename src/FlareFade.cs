@@ -3,14 +3,14 @@ using UnityEngine;
 public class FlareFade : MonoBehaviour {
 
 	LensFlare flare;
-	float ibrightness;
+	float initialBrightness;
 	public float fadeSpeed = 2.0f;
 	public bool isDirectional;
 	// Use this for initialization
 	void Start () 
 	{
 		flare = this.gameObject.GetComponent<LensFlare>();
-		ibrightness = this.flare.brightness;
+		initialBrightness = this.flare.brightness;
 	}
 	
 	private void FixedUpdate () //fade the flare
@@ -27,7 +27,7 @@ public class FlareFade : MonoBehaviour {
 			distToCheck = Vector3.Distance(gameObject.transform.position, posToCheck);
 		}
 		
-		float maxBrightness = ibrightness;//max brightness of the flare
+		float maxBrightness = initialBrightness;//max brightness of the flare
 		
 		// Any hit on a non-weapon layer between the camera and the flare (along the whole ray for a
 		// directional one) drops the target to zero.
@@ -37,9 +37,9 @@ public class FlareFade : MonoBehaviour {
 		}
 			
 		// In FixedUpdate deltaTime is the fixed step, so fadeSpeed 2 at 0.02 s gives 8 per step.
-		float brightNearest = fadeSpeed * 200.0f * Time.deltaTime;
+		float fadeStep = fadeSpeed * 200.0f * Time.deltaTime;
 		
-		flare.brightness = Mathf.MoveTowards(flare.brightness, maxBrightness, brightNearest);
+		flare.brightness = Mathf.MoveTowards(flare.brightness, maxBrightness, fadeStep);
 
 	}
 }

@@ -32,11 +32,11 @@ public class RaceSelect : MonoBehaviour
 
 		// Velocities restart at zero each frame, so SmoothDamp acts as a plain ease toward the
 		// target with no carried momentum.
-		float vel = 0;
-		float vel2 = 0;
+		float xVel = 0;
+		float yVel = 0;
 		
-		xMove = Mathf.SmoothDamp(xMove, xPos, ref vel, 0.1f);
-		yMove = Mathf.SmoothDamp(yMove, yPos, ref vel2, 0.1f);
+		xMove = Mathf.SmoothDamp(xMove, xPos, ref xVel, 0.1f);
+		yMove = Mathf.SmoothDamp(yMove, yPos, ref yVel, 0.1f);
 		
 		transform.position = new Vector3(xMove * xAmount, yMove * yAmount, 0);
  	}

@@ -19,63 +19,63 @@ public class RadarManager : MonoBehaviour
 					return;
 		
 		// Ships without a ShipController get no blip.
-		ShipController ShipClass = (ShipController)ship.GetComponent ("ShipController");
-		if (!ShipClass) 
+		ShipController shipController = (ShipController)ship.GetComponent ("ShipController");
+		if (!shipController) 
 					return;
 		
 		// Capital, SuperHeavy and Corvette share the capship blip; Fighter and Bomber share the
 		// fighter blip.
 		if (isTargeted) 
 		{
-			if (ShipClass.shipClass == ShipController.defineClass.Capital) 
+			if (shipController.shipClass == ShipController.defineClass.Capital) 
 			{
-				ShipClass.radarBlip = (GameObject)Instantiate (targetedCapshipBlip);
+				shipController.radarBlip = (GameObject)Instantiate (targetedCapshipBlip);
 			} 
-			else if (ShipClass.shipClass == ShipController.defineClass.SuperHeavy) 
+			else if (shipController.shipClass == ShipController.defineClass.SuperHeavy) 
 			{
-				ShipClass.radarBlip = (GameObject)Instantiate (targetedCapshipBlip);
+				shipController.radarBlip = (GameObject)Instantiate (targetedCapshipBlip);
 			} 
-			else if (ShipClass.shipClass == ShipController.defineClass.Corvette) 
+			else if (shipController.shipClass == ShipController.defineClass.Corvette) 
 			{
-				ShipClass.radarBlip = (GameObject)Instantiate (targetedCapshipBlip);
+				shipController.radarBlip = (GameObject)Instantiate (targetedCapshipBlip);
 			} 
-			else if (ShipClass.shipClass == ShipController.defineClass.Fighter) 
+			else if (shipController.shipClass == ShipController.defineClass.Fighter) 
 			{
-				ShipClass.radarBlip = (GameObject)Instantiate (targetedFighterBlip);
+				shipController.radarBlip = (GameObject)Instantiate (targetedFighterBlip);
 			} 
-			else if (ShipClass.shipClass == ShipController.defineClass.Bomber) 
+			else if (shipController.shipClass == ShipController.defineClass.Bomber) 
 			{
-				ShipClass.radarBlip = (GameObject)Instantiate (targetedFighterBlip);
+				shipController.radarBlip = (GameObject)Instantiate (targetedFighterBlip);
 			}
 		} 
 		else {
-			if (ShipClass.shipClass == ShipController.defineClass.Capital) 
+			if (shipController.shipClass == ShipController.defineClass.Capital) 
 			{
-				ShipClass.radarBlip = (GameObject)Instantiate (capshipBlip);
+				shipController.radarBlip = (GameObject)Instantiate (capshipBlip);
 			} 
-			else if (ShipClass.shipClass == ShipController.defineClass.SuperHeavy) 
+			else if (shipController.shipClass == ShipController.defineClass.SuperHeavy) 
 			{
-				ShipClass.radarBlip = (GameObject)Instantiate (capshipBlip);
+				shipController.radarBlip = (GameObject)Instantiate (capshipBlip);
 			} 
-			else if (ShipClass.shipClass == ShipController.defineClass.Corvette) 
+			else if (shipController.shipClass == ShipController.defineClass.Corvette) 
 			{
-				ShipClass.radarBlip = (GameObject)Instantiate (capshipBlip);
+				shipController.radarBlip = (GameObject)Instantiate (capshipBlip);
 			} 
-			else if (ShipClass.shipClass == ShipController.defineClass.Fighter) 
+			else if (shipController.shipClass == ShipController.defineClass.Fighter) 
 			{
-				ShipClass.radarBlip = (GameObject)Instantiate (fighterBlip);
+				shipController.radarBlip = (GameObject)Instantiate (fighterBlip);
 			} 
-			else if (ShipClass.shipClass == ShipController.defineClass.Bomber) 
+			else if (shipController.shipClass == ShipController.defineClass.Bomber) 
 			{
-				ShipClass.radarBlip = (GameObject)Instantiate (fighterBlip);
+				shipController.radarBlip = (GameObject)Instantiate (fighterBlip);
 			}
 		}
 		
 		// A class not matched above leaves radarBlip unset here, so these lines then act on
 		// whatever it already held.
-		ShipClass.radarBlip.transform.parent = radarBlipParent;
+		shipController.radarBlip.transform.parent = radarBlipParent;
 		// The controller is added at runtime and given the same map settings the manager holds.
-		RadarBlipController Blip = (RadarBlipController)ShipClass.radarBlip.AddComponent("RadarBlipController");
+		RadarBlipController Blip = (RadarBlipController)shipController.radarBlip.AddComponent("RadarBlipController");
 		Blip.radarMapCenter = radarMapCenter;
 		Blip.radarMapXScale = radarMapXScale;
 		Blip.radarMapYScale = radarMapYScale;

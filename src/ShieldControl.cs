@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class ShieldControl : MonoBehaviour {
 	
-	AnimateTiledTexture shieldControl;
+	AnimateTiledTexture shieldAnimation;
 	public bool isDone;
 	
 	// Use this for initialization
 	void Start () {
 
-		shieldControl = (AnimateTiledTexture)this.gameObject.GetComponent("AnimateTiledTexture");
+		shieldAnimation = (AnimateTiledTexture)this.gameObject.GetComponent("AnimateTiledTexture");
 		isDone = false;
 
 	}
@@ -16,7 +16,7 @@ public class ShieldControl : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		if(shieldControl.isDone)
+		if(shieldAnimation.isDone)
 			isDone = true;
 	}
 	

@@ -572,13 +572,13 @@ public class ShipController : MonoBehaviour
 			float angleRight = Vector3.Angle (-gameObject.transform.right, toOther);
 			float angleUp = Vector3.Angle (-gameObject.transform.up, toOther);
 
-			ProjectileController pC = (ProjectileController)other.gameObject.GetComponent("ProjectileController");	
+			ProjectileController projectile = (ProjectileController)other.gameObject.GetComponent("ProjectileController");	
 			
 			// Shots from this ship's own guns do no damage. Instead their rigidbody is pushed by
 			// the impact force.
-			if(pC.firingShipID != shipID){
+			if(projectile.firingShipID != shipID){
 				if (angleForward < 90 && Shields.x > 0f) {
-					Shields.x -= pC.damage;
+					Shields.x -= projectile.damage;
 					if (Shields.x < 0f) {
 						Armor.x += Shields.x;
 						Shields.x = 0;
@@ -591,7 +591,7 @@ public class ShipController : MonoBehaviour
 					}
 				}
 				if (angleForward >= 90 && Shields.y > 0f) {
-					Shields.y -= pC.damage;
+					Shields.y -= projectile.damage;
 					if (Shields.y < 0f) {
 						Armor.y += Shields.y;
 						Shields.y = 0;
@@ -604,85 +604,85 @@ public class ShipController : MonoBehaviour
 					}
 				}
 				// The armour checks below run in order. The first one that matches sets
-				// pC.hitDetected, and any later match is then skipped, so one projectile damages
-				// at most one armour face.
-				if (angleForward >= 135 && Shields.y < 1f && !pC.hitDetected) {
-					Armor.y -= pC.damage;
+				// projectile.hitDetected, and any later match is then skipped, so one projectile
+				// damages at most one armour face.
+				if (angleForward >= 135 && Shields.y < 1f && !projectile.hitDetected) {
+					Armor.y -= projectile.damage;
 					// Once a face drops below 2, further hits on it also reduce CoreDamage.
-					if(Armor.y < 2f){CoreDamage -= pC.damage;}
+					if(Armor.y < 2f){CoreDamage -= projectile.damage;}
 					DoHullHit (other.transform.position);
-					pC.hitDetected = true;
+					projectile.hitDetected = true;
 				}
-				if (angleForward <= 45 && Shields.x < 1f && !pC.hitDetected) {
-					Armor.x -= pC.damage;
-					if(Armor.x < 2f){CoreDamage -= pC.damage;}
+				if (angleForward <= 45 && Shields.x < 1f && !projectile.hitDetected) {
+					Armor.x -= projectile.damage;
+					if(Armor.x < 2f){CoreDamage -= projectile.damage;}
 					DoHullHit (other.transform.position);
-					pC.hitDetected = true;
+					projectile.hitDetected = true;
 				}
-				if (angleRight <= 45 && angleForward < 90 && Shields.x < 1f && !pC.hitDetected) {
-					Armor.w -= pC.damage;
-					if(Armor.w < 2f){CoreDamage -= pC.damage;}
+				if (angleRight <= 45 && angleForward < 90 && Shields.x < 1f && !projectile.hitDetected) {
+					Armor.w -= projectile.damage;
+					if(Armor.w < 2f){CoreDamage -= projectile.damage;}
 					DoHullHit (other.transform.position);
-					pC.hitDetected = true;
+					projectile.hitDetected = true;
 				}
-				if (angleRight >= 135 && angleForward < 90 && Shields.x < 1f && !pC.hitDetected) {
-					Armor.z -= pC.damage;
-					if(Armor.z < 2f){CoreDamage -= pC.damage;}
+				if (angleRight >= 135 && angleForward < 90 && Shields.x < 1f && !projectile.hitDetected) {
+					Armor.z -= projectile.damage;
+					if(Armor.z < 2f){CoreDamage -= projectile.damage;}
 					DoHullHit (other.transform.position);
-					pC.hitDetected = true;
+					projectile.hitDetected = true;
 				}
-				if (angleRight <= 45 && angleForward >= 90 && Shields.y < 1f && !pC.hitDetected) {
-					Armor.w -= pC.damage;
-					if(Armor.w < 2f){CoreDamage -= pC.damage;}
+				if (angleRight <= 45 && angleForward >= 90 && Shields.y < 1f && !projectile.hitDetected) {
+					Armor.w -= projectile.damage;
+					if(Armor.w < 2f){CoreDamage -= projectile.damage;}
 					DoHullHit (other.transform.position);
-					pC.hitDetected = true;
+					projectile.hitDetected = true;
 				}
-				if (angleRight >= 135 && angleForward >= 90 && Shields.y < 1f && !pC.hitDetected) {
-					Armor.z -= pC.damage;
-					if(Armor.z < 2f){CoreDamage -= pC.damage;}
+				if (angleRight >= 135 && angleForward >= 90 && Shields.y < 1f && !projectile.hitDetected) {
+					Armor.z -= projectile.damage;
+					if(Armor.z < 2f){CoreDamage -= projectile.damage;}
 					DoHullHit (other.transform.position);
-					pC.hitDetected = true;
+					projectile.hitDetected = true;
 				}
-				if (angleUp <= 45 && angleForward < 90 && Shields.x < 1f && !pC.hitDetected) {
-					Armor2.x -= pC.damage;
-					if(Armor2.x < 2f){CoreDamage -= pC.damage;}
+				if (angleUp <= 45 && angleForward < 90 && Shields.x < 1f && !projectile.hitDetected) {
+					Armor2.x -= projectile.damage;
+					if(Armor2.x < 2f){CoreDamage -= projectile.damage;}
 					DoHullHit (other.transform.position);
-					pC.hitDetected = true;
+					projectile.hitDetected = true;
 				}
-				if (angleUp >= 135 && angleForward < 90 && Shields.x < 1f && !pC.hitDetected) {
-					Armor2.y -= pC.damage;
-					if(Armor2.y < 2f){CoreDamage -= pC.damage;}
+				if (angleUp >= 135 && angleForward < 90 && Shields.x < 1f && !projectile.hitDetected) {
+					Armor2.y -= projectile.damage;
+					if(Armor2.y < 2f){CoreDamage -= projectile.damage;}
 					DoHullHit (other.transform.position);
-					pC.hitDetected = true;
+					projectile.hitDetected = true;
 				}
-				if (angleUp <= 45 && angleForward >= 90 && Shields.y < 1f && !pC.hitDetected) {
-					Armor2.x -= pC.damage;
-					if(Armor2.x < 2f){CoreDamage -= pC.damage;}
+				if (angleUp <= 45 && angleForward >= 90 && Shields.y < 1f && !projectile.hitDetected) {
+					Armor2.x -= projectile.damage;
+					if(Armor2.x < 2f){CoreDamage -= projectile.damage;}
 					DoHullHit (other.transform.position);
 					
-					pC.hitDetected = true;
+					projectile.hitDetected = true;
 				}
-				if (angleUp >= 135 && angleForward >= 90 && Shields.y < 1f && !pC.hitDetected) {
-					Armor2.y -= pC.damage;
-					if(Armor2.y < 2f){CoreDamage -= pC.damage;}
+				if (angleUp >= 135 && angleForward >= 90 && Shields.y < 1f && !projectile.hitDetected) {
+					Armor2.y -= projectile.damage;
+					if(Armor2.y < 2f){CoreDamage -= projectile.damage;}
 					DoHullHit (other.transform.position);
-					pC.hitDetected = true;
+					projectile.hitDetected = true;
 				}
-				if (!pC.hitDetected && angleForward < 90 && Shields.x < 1f) {
-					Armor.w -= pC.damage;
-					if(Armor.w < 2f){CoreDamage -= pC.damage;}
+				if (!projectile.hitDetected && angleForward < 90 && Shields.x < 1f) {
+					Armor.w -= projectile.damage;
+					if(Armor.w < 2f){CoreDamage -= projectile.damage;}
 					DoHullHit (other.transform.position);
-					pC.hitDetected = true;
+					projectile.hitDetected = true;
 				}
-				if (!pC.hitDetected && angleForward >= 90 && Shields.y < 1f) {
-					Armor.x -= pC.damage;
-					if(Armor.x < 2f){CoreDamage -= pC.damage;}
+				if (!projectile.hitDetected && angleForward >= 90 && Shields.y < 1f) {
+					Armor.x -= projectile.damage;
+					if(Armor.x < 2f){CoreDamage -= projectile.damage;}
 					DoHullHit (other.transform.position);
-					pC.hitDetected = true;
+					projectile.hitDetected = true;
 				}
 				// The projectile is removed and given this ship's current heading and half its
 				// speed.
-				pC.KillMe(true, headingRef, speedRef * 0.5f);		
+				projectile.KillMe(true, headingRef, speedRef * 0.5f);		
 			} else {
 				if(other.transform.rigidbody){
 					other.transform.rigidbody.AddForce(other.impactForceSum);

@@ -12,18 +12,18 @@ public class SimplePlayerController : SimpleShipController
 	{
 		float moveAmountX = Mathf.Clamp((absoluteMousePosition.x - (Screen.width / 2)) / (Screen.width / 2), -1, 1); // Calculate the movement amount, relative to the screen center.
 		float moveAmountY = Mathf.Clamp((absoluteMousePosition.y - (Screen.height / 2)) / (Screen.height / 2), -1, 1);
-		float v1 = 0;
-		float v2 = 0;
-		xMove = Mathf.SmoothDamp(xMove, moveAmountX, ref v1, 0.05f);
-		yMove = Mathf.SmoothDamp(yMove, moveAmountY, ref v2, 0.05f);
+		float xVel = 0;
+		float yVel = 0;
+		xMove = Mathf.SmoothDamp(xMove, moveAmountX, ref xVel, 0.05f);
+		yMove = Mathf.SmoothDamp(yMove, moveAmountY, ref yVel, 0.05f);
 		rigidbody.AddRelativeTorque(-Vector3.right * yMove * shipData.pitchSpeed * Time.deltaTime, ForceMode.Impulse); // Apply Pitch, times time.
 		rigidbody.AddRelativeTorque(Vector3.up * xMove * shipData.yawSpeed * Time.deltaTime, ForceMode.Impulse); // Apply Yaw, times time.
 	}
 	
 	void DoRoll()
 	{
-		float v = 0;
-		roll = Mathf.SmoothDamp(roll, -cInput.GetAxis("Roll"), ref v, 0.05f);
+		float rollVel = 0;
+		roll = Mathf.SmoothDamp(roll, -cInput.GetAxis("Roll"), ref rollVel, 0.05f);
 		rigidbody.AddRelativeTorque(Vector3.forward * roll * shipData.rollSpeed * Time.deltaTime, ForceMode.Impulse);
 	}
 	

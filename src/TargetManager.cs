@@ -83,8 +83,8 @@ public class TargetManager : MonoBehaviour {
 			{
 				// no crosshair angle, just distance play.
 			
-				Vector3 B = trans.position - Camera.mainCamera.transform.position;
-				float sqrDistToTarget = B.sqrMagnitude;
+				Vector3 toTarget = trans.position - Camera.mainCamera.transform.position;
+				float sqrDistToTarget = toTarget.sqrMagnitude;
 			
 				// Squared distance keeps the same ordering as distance without a square root;
 				// closestDistTransform == null seeds the first candidate.
@@ -98,17 +98,16 @@ public class TargetManager : MonoBehaviour {
 			else
 			{
 				// crosshair angle.
-				Vector3 v = trans.position - Camera.main.transform.position;
-				v.Normalize();
+				Vector3 toTarget = trans.position - Camera.main.transform.position;
+				toTarget.Normalize();
 			
-				// Despite its name this is a cosine, from 1 straight ahead to -1 behind, so larger
-				// is better here.
-				float sqrDistToTarget = Vector3.Dot(forward, v);
+				// A cosine, from 1 straight ahead to -1 behind, so larger is better here.
+				float cosToTarget = Vector3.Dot(forward, toTarget);
 			
-				if(closestDistTransform == null || sqrDistToTarget > distToTarget)
+				if(closestDistTransform == null || cosToTarget > distToTarget)
 				{
 					// commence faux tracking.
-					distToTarget = sqrDistToTarget;
+					distToTarget = cosToTarget;
 					closestDistTransform = trans;
 				}
 			}
