@@ -325,7 +325,7 @@ public class ShipController : MonoBehaviour
 		
 		// Angle between the ship's nose and the camera. Above 70 degrees the camera is off to the
 		// side or behind, so the exhaust is visible and the flares are shown.
-		float updateVis = Vector3.Angle (gameObject.transform.forward, shipVectorToCamera);
+		float angleToCamera = Vector3.Angle (gameObject.transform.forward, shipVectorToCamera);
 
 		if (shipClass == defineClass.Fighter) {
 			engineFlares.renderer.material.color = new Color (throttle, throttle, throttle, 1f);
@@ -356,7 +356,7 @@ public class ShipController : MonoBehaviour
 				if (EngineBurnFlares.Length > 0) {
 					foreach (FlareDistanceScale FDS in EngineBurnFlares) {
 						FDS.flareDisplay = flareDrive;
-						if (updateVis > 70f && throttle > 0.65f) {
+						if (angleToCamera > 70f && throttle > 0.65f) {
 							FDS.flareMultiplier = 1f;
 						} else {
 							FDS.flareMultiplier = 0f;
@@ -372,7 +372,7 @@ public class ShipController : MonoBehaviour
 				if (EngineBurnFlares.Length > 0) {
 					foreach (FlareDistanceScale FDS in EngineBurnFlares) {
 						FDS.flareDisplay = flareBurn;
-						if (updateVis > 70f) {
+						if (angleToCamera > 70f) {
 							FDS.flareMultiplier = 1.6f;
 						} else {
 							FDS.flareMultiplier = 0f;
@@ -395,7 +395,7 @@ public class ShipController : MonoBehaviour
 			if (EngineBurnFlares.Length > 0) {
 				foreach (FlareDistanceScale FDS in EngineBurnFlares) {
 					FDS.flareDisplay = flareDrive;
-					if (updateVis > 70f && throttle > 0.65f) {
+					if (angleToCamera > 70f && throttle > 0.65f) {
 						FDS.flareMultiplier = 1f;
 					} else {
 						FDS.flareMultiplier = 0f;

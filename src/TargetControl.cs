@@ -18,9 +18,9 @@ public class TargetControl : MonoBehaviour {
 		Vector3 Offset = ClosestPoint - other.transform.position;
 		Vector3 OffsetDir = Offset.normalized;
 		
-		float forDot = Vector3.Angle(other.transform.forward, OffsetDir);
-		float rightDot = Vector3.Angle(other.transform.right, OffsetDir);
-		float upDot = Vector3.Angle(other.transform.up, OffsetDir);
+		float forAngle = Vector3.Angle(other.transform.forward, OffsetDir);
+		float rightAngle = Vector3.Angle(other.transform.right, OffsetDir);
+		float upAngle = Vector3.Angle(other.transform.up, OffsetDir);
 		
 		// The component is fetched before the tag check, so it can be null for anything that is
 		// not a weapon; it is only dereferenced inside the tagged branch.
