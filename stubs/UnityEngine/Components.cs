@@ -135,11 +135,11 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float pitch = 1f, time;
+        public float pitch = 1f;
         public bool loop;
         public float maxDistance = 500f, minDistance = 1f, dopplerLevel = 1f;
         bool playing;
-        float level = 1f;
+        float time, level = 1f;
         // The engine keeps a volume within 0..1.
         public float volume { get { return level; } set { level = Mathf.Clamp01(value); } }
         public void Play() { playing = clip != null; time = 0; }
